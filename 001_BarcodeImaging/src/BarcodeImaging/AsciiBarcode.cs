@@ -17,6 +17,23 @@ namespace BarcodeImaging
         }
 
         /// <summary>
+        /// One or two Code 93 values a character; a zero second byte means none.
+        /// </summary>
+        protected override bool Values(string data, System.Collections.Generic.List<int> values)
+        {
+            foreach (char c in data)
+            {
+                if (c >= CharacterTable.Length)
+                    return false;
+                byte[] pattern = CharacterTable[c].Pattern;
+                values.Add(pattern[0]);
+                if (pattern[1] != 0)
+                    values.Add(pattern[1]);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Full ASCII table: symbol values for each character code.
         /// </summary>
         internal static readonly CharacterPattern[] CharacterTable;

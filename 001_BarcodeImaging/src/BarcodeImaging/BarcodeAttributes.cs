@@ -30,6 +30,63 @@ namespace BarcodeImaging
     internal bool IsEncodingEnabled;
     internal int BarcodeHeight;
     internal int Margin;
+    internal bool ShowCheckSum;
+    internal bool ExtendGuardBars;
+    internal bool ShowBarcodeMargin;
+    internal bool ShowTextBorder;
+    internal bool HideZeroValues;
+    internal bool HideUPCANGuardBars;
+    internal int BarWidth;
+    internal bool TxtFullIndents;
+    internal bool NonPrintingToTxt;
+    internal int JPEGQuality;
+    internal bool Transparent;
+    internal BarcodeEncoderBase Encoder;
+
+    // The names the handler and the control use for the fields above.
+    internal string strBarText { get { return Data; } set { Data = value; } }
+    internal BarcodeTypes nBarType { get { return BarcodeType; } }
+    internal Orientations nRotate { get { return Orientation; } set { Orientation = value; } }
+    internal BarAlignment Alignment { get { return BarAlignment; } set { BarAlignment = value; } }
+    internal BarAlignment nBarAlign { get { return BarAlignment; } set { BarAlignment = value; } }
+    internal bool bCalcCheck { get { return AddChecksum; } set { AddChecksum = value; } }
+    internal bool bShowCheck { get { return ShowCheckSum; } set { ShowCheckSum = value; } }
+    internal Code128CharSets Code128Charset { get { return CharSet; } set { CharSet = value; } }
+    internal Code128CharSets nCode128CharSet { get { return CharSet; } set { CharSet = value; } }
+    internal Color ForeColor { get { return BarColor; } set { BarColor = value; } }
+    internal Color colFore { get { return BarColor; } set { BarColor = value; } }
+    internal Color colBack { get { return BackColor; } set { BackColor = value; } }
+    internal Color colText { get { return TextColor; } set { TextColor = value; } }
+    internal TextAlignment TextPosition { get { return TextAlignment; } set { TextAlignment = value; } }
+    internal TextAlignment nTextAlign { get { return TextAlignment; } set { TextAlignment = value; } }
+    internal Font TextFont { get { return Font; } set { Font = value; } }
+    internal Font fntText { get { return Font; } set { Font = value; } }
+    internal bool ShowText { get { return ShowCaption; } set { ShowCaption = value; } }
+    internal bool bShowText { get { return ShowCaption; } set { ShowCaption = value; } }
+    internal bool MirrorText { get { return ShowTopText; } set { ShowTopText = value; } }
+    internal bool bTextBottomTop { get { return ShowTopText; } set { ShowTopText = value; } }
+    internal bool bShowStSt { get { return ShowStartStop; } set { ShowStartStop = value; } }
+    internal bool bShowGuard { get { return ExtendGuardBars; } set { ExtendGuardBars = value; } }
+    internal bool bShowQuietZone { get { return ShowBarcodeMargin; } set { ShowBarcodeMargin = value; } }
+    internal int MarginLeft { get { return Margin; } set { Margin = value; } }
+    internal bool ShowBarcodeBorder
+    {
+      get { return ShowLeftBorder && ShowRightBorder; }
+      set { ShowLeftBorder = value; ShowRightBorder = value; }
+    }
+    internal int nBarWidthReturn { get { return BarWidth; } set { BarWidth = value; } }
+    internal double Shrink { get { return BarWidthRatio; } set { BarWidthRatio = value; } }
+    internal double dWR { get { return BarWidthRatio; } set { BarWidthRatio = value; } }
+    internal bool bTxtFullIndents { get { return TxtFullIndents; } set { TxtFullIndents = value; } }
+    internal bool bNonPrintingToTxt { get { return NonPrintingToTxt; } set { NonPrintingToTxt = value; } }
+    internal int nJPEGImageQuality { get { return JPEGQuality; } set { JPEGQuality = value; } }
+    internal bool bTransparent { get { return Transparent; } set { Transparent = value; } }
+
+    /// <summary>True when the data can be encoded with the current type.</summary>
+    internal bool IsBarTextOk { get { return Encoder.Encode() == ErrorCodes.EC_OK; } }
+
+    /// <summary>The smallest width in pixels that draws every module (one pixel a module).</summary>
+    internal int MinBarcodeWidth { get { return Encoder.Encode() == ErrorCodes.EC_OK ? Encoder.PixelWidth(1) : 0; } }
 
     internal BarcodeAttributes()
     {
@@ -63,6 +120,11 @@ namespace BarcodeImaging
       this.IsEncodingEnabled = true;
       this.BarcodeHeight = 100;
       this.Margin = 0;
+      this.ShowCheckSum = true;
+      this.ExtendGuardBars = true;
+      this.ShowBarcodeMargin = true;
+      this.HideZeroValues = true;
+      this.JPEGQuality = 100;
       // Starting capacity only. It is a sizing hint, not a limit on the image data.
       this.ImageBuffer = new CapacityList(200);
     }

@@ -1,5 +1,8 @@
 namespace BarcodeImaging
 {
+  using Barcodes.Barcode;
+  using System;
+
   internal sealed class CodabarEncoder : BarcodeEncoderBase
   {
     /// <summary>
@@ -16,6 +19,47 @@ namespace BarcodeImaging
 
     public CodabarEncoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
+    }
+
+    /// <summary>
+    /// Data that begins and ends with A to D uses them as start and stop; other data gets A at both
+    /// ends.
+    /// </summary>
+    internal override ErrorCodes Encode()
+    {
+      this.ModuleBuffer.Clear();
+      string data = this.Attributes.Data ?? "";
+      string body = data;
+      char start = 'A', stop = 'A';
+      if (data.Length >= 2 && Array.IndexOf(StartStopCharacters, data[0]) >= 0 && Array.IndexOf(StartStopCharacters, data[data.Length - 1]) >= 0)
+      {
+        start = char.ToUpperInvariant(data[0]);
+        stop = char.ToUpperInvariant(data[data.Length - 1]);
+        body = data.Substring(1, data.Length - 2);
+      }
+      if (body.Length == 0)
+        return this.Invalid();
+      this.AddCharacter(start);
+      foreach (char c in body)
+      {
+        if (Array.IndexOf(StartStopCharacters, c) >= 0 || !this.AddCharacter(c))
+          return this.Invalid();
+      }
+      this.AddCharacter(stop);
+      this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
+      this.Text = this.Attributes.ShowStartStop ? start + body + stop : body;
+      return ErrorCodes.EC_OK;
+    }
+
+    /// <summary>Adds the character and the narrow gap after it.</summary>
+    private bool AddCharacter(char c)
+    {
+      CodabarPattern pattern = Array.Find(Patterns, p => p.Character == c);
+      if (pattern == null)
+        return false;
+      this.AddFlags(pattern.Bars, true);
+      this.Add(Value1, false);
+      return true;
     }
 
     private class CodabarPattern

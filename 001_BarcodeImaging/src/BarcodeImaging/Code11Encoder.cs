@@ -1,5 +1,8 @@
 namespace BarcodeImaging
 {
+  using Barcodes.Barcode;
+  using System;
+
   internal sealed class Code11Encoder : BarcodeEncoderBase
   {
     /// <summary>
@@ -10,6 +13,54 @@ namespace BarcodeImaging
 
     public Code11Encoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
+    }
+
+    /// <summary>
+    /// Digits and dashes between the start/stop patterns; AddChecksum appends the C check, and the
+    /// K check too for ten or more characters.
+    /// </summary>
+    internal override ErrorCodes Encode()
+    {
+      this.ModuleBuffer.Clear();
+      string data = this.Attributes.Data ?? "";
+      string checks = "";
+      if (data.Length == 0 || data.IndexOf('S') >= 0)
+        return this.Invalid();
+      if (this.Attributes.AddChecksum)
+      {
+        checks += Check(data, Value10);
+        if (data.Length >= Value10)
+          checks += Check(data + checks, Value9);
+      }
+      this.AddCharacter('S');
+      foreach (char c in data + checks)
+      {
+        if (!this.AddCharacter(c))
+          return this.Invalid();
+      }
+      this.AddCharacter('S');
+      this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
+      this.Text = data + (this.Attributes.ShowCheckSum ? checks : "");
+      return ErrorCodes.EC_OK;
+    }
+
+    /// <summary>Weighted sum mod 11, weights 1 to maxWeight from the right; 10 is the dash.</summary>
+    private static char Check(string data, int maxWeight)
+    {
+      int sum = 0;
+      for (int i = 0; i < data.Length; i++)
+        sum += Array.FindIndex(Patterns, p => p.Character == data[data.Length - 1 - i]) * (i % maxWeight + 1);
+      return Patterns[sum % Value11].Character;
+    }
+
+    private bool AddCharacter(char c)
+    {
+      Code11Pattern pattern = Array.Find(Patterns, p => p.Character == c);
+      if (pattern == null)
+        return false;
+      this.AddFlags(pattern.Bars, true);
+      this.Add(Value1, false);
+      return true;
     }
 
     private class Code11Pattern

@@ -1,5 +1,8 @@
 namespace BarcodeImaging
 {
+  using Barcodes.Barcode;
+  using System;
+
   internal class Code39Encoder : BarcodeEncoderBase
   {
     /// <summary>
@@ -17,6 +20,49 @@ namespace BarcodeImaging
 
     public Code39Encoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
+    }
+
+    internal override ErrorCodes Encode()
+    {
+      return this.EncodeSymbols(this.Attributes.Data, this.Attributes.Data);
+    }
+
+    /// <summary>
+    /// Draws the Code 39 characters of symbols between start and stop, with the optional mod-43
+    /// check; text is what the caption shows for them.
+    /// </summary>
+    protected ErrorCodes EncodeSymbols(string symbols, string text)
+    {
+      this.ModuleBuffer.Clear();
+      if (string.IsNullOrEmpty(symbols))
+        return this.Invalid();
+      int start = Patterns.Length - 1;
+      this.AddFlags(Patterns[start].Bars, true);
+      int sum = 0;
+      foreach (char c in symbols)
+      {
+        int index = Array.FindIndex(Patterns, p => p.Character == c);
+        if (index < 0 || index == start)
+          return this.Invalid();
+        sum += index;
+        this.AddCharacter(index);
+      }
+      this.CheckDigit = (byte)(sum % 43);
+      if (this.Attributes.AddChecksum)
+        this.AddCharacter(this.CheckDigit);
+      this.AddCharacter(start);
+      this.Text = this.Visible(text);
+      if (this.Attributes.AddChecksum && this.Attributes.ShowCheckSum)
+        this.Text += Patterns[this.CheckDigit].Character;
+      if (this.Attributes.ShowStartStop)
+        this.Text = "*" + this.Text + "*";
+      return ErrorCodes.EC_OK;
+    }
+
+    private void AddCharacter(int index)
+    {
+      this.Add(Value1, false);
+      this.AddFlags(Patterns[index].Bars, true);
     }
 
     internal class Code39Pattern

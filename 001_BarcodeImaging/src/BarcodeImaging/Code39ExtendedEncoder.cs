@@ -1,5 +1,7 @@
 namespace BarcodeImaging
 {
+  using Barcodes.Barcode;
+
   internal sealed class Code39ExtendedEncoder : Code39Encoder
   {
     /// <summary>
@@ -10,6 +12,18 @@ namespace BarcodeImaging
 
     public Code39ExtendedEncoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
+    }
+
+    internal override ErrorCodes Encode()
+    {
+      System.Text.StringBuilder symbols = new System.Text.StringBuilder();
+      foreach (char c in this.Attributes.Data ?? "")
+      {
+        if (c >= ExtendedMappings.Length)
+          return this.Invalid();
+        symbols.Append(ExtendedMappings[c]);
+      }
+      return this.EncodeSymbols(symbols.ToString(), this.Attributes.Data);
     }
   }
 }

@@ -1,5 +1,9 @@
 namespace BarcodeImaging
 {
+  using Barcodes.Barcode;
+  using System;
+  using System.Collections.Generic;
+
   internal class Code93Encoder : BarcodeEncoderBase
   {
     /// <summary>
@@ -18,6 +22,51 @@ namespace BarcodeImaging
 
     public Code93Encoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
+    }
+
+    /// <summary>The Code 93 values of data; false when a character has none.</summary>
+    protected virtual bool Values(string data, List<int> values)
+    {
+      foreach (char c in data)
+      {
+        int index = Array.FindIndex(Patterns, 0, 43, p => p.Character == c);
+        if (index < 0)
+          return false;
+        values.Add(index);
+      }
+      return true;
+    }
+
+    internal override ErrorCodes Encode()
+    {
+      this.ModuleBuffer.Clear();
+      List<int> values = new List<int>();
+      if (string.IsNullOrEmpty(this.Attributes.Data) || !this.Values(this.Attributes.Data, values))
+        return this.Invalid();
+      this.CheckSumC = Check(values, 20);
+      values.Add(this.CheckSumC);
+      this.CheckSumK = Check(values, 15);
+      values.Add(this.CheckSumK);
+      this.AddWidths(Patterns[47].Bars, 0, 6, true);
+      foreach (int value in values)
+        this.AddWidths(Patterns[value].Bars, 0, 6, true);
+      this.AddWidths(Patterns[48].Bars, 0, 6, true);
+      this.Add(Value1, true);
+      this.Text = this.Visible(this.Attributes.Data);
+      if (this.Attributes.ShowCheckSum)
+        this.Text += Patterns[this.CheckSumC].Character.ToString() + Patterns[this.CheckSumK].Character;
+      if (this.Attributes.ShowStartStop)
+        this.Text = "*" + this.Text + "*";
+      return ErrorCodes.EC_OK;
+    }
+
+    /// <summary>Weighted sum mod 47, weights 1 to maxWeight from the right.</summary>
+    private static byte Check(List<int> values, int maxWeight)
+    {
+      int sum = 0;
+      for (int i = 0; i < values.Count; i++)
+        sum += values[values.Count - 1 - i] * (i % maxWeight + 1);
+      return (byte)(sum % 47);
     }
 
     internal class Code93Pattern

@@ -101,6 +101,7 @@ namespace Barcodes.Barcode
             if (context.Request.Params.Get("barAlignment") != null && context.Request.Params.Get("barAlignment") != string.Empty)
                 this.ex.Options.Alignment = (BarAlignment)Convert.ToInt32(context.Request.Params.Get("barAlignment"));
 
+            this.ex.Options.AddChecksum = BooleanParse(context.Request.Params.Get("calcCheck"), false);
             this.ex.Options.ShowCheckSum = BooleanParse(context.Request.Params.Get("showCheckSum"), true);
 
             if (context.Request.Params.Get("code128CharSet") != null && context.Request.Params.Get("code128CharSet") != string.Empty)
@@ -135,12 +136,18 @@ namespace Barcodes.Barcode
             this.ex.Options.MirrorText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
             this.ex.Options.ShowBarcodeMargin = BooleanParse(context.Request.Params.Get("barcodeMargin"), true);
             this.ex.Options.HideUPCANGuardBars = BooleanParse(context.Request.Params.Get("hideUPCANGuardBars"), true);
+            this.ex.Options.ShowStartStop = BooleanParse(context.Request.Params.Get("showStartStop"), true);
+            this.ex.Options.TxtFullIndents = BooleanParse(context.Request.Params.Get("txtFullIndents"), false);
+            this.ex.Options.NonPrintingToTxt = BooleanParse(context.Request.Params.Get("nonPrintingToTxt"), false);
 
             if (context.Request.Params.Get("barWidth") != null && context.Request.Params.Get("barWidth") != string.Empty)
                 this.ex.Options.BarWidth = Convert.ToInt32(context.Request.Params.Get("barWidth"));
 
             if (context.Request.Params.Get("hMargin") != null && context.Request.Params.Get("hMargin") != string.Empty)
                 this.ex.Options.MarginLeft = Convert.ToInt32(context.Request.Params.Get("hMargin"));
+
+            if (context.Request.Params.Get("jpegQuality") != null && context.Request.Params.Get("jpegQuality") != string.Empty)
+                this.ex.Options.JPEGQuality = Convert.ToInt32(context.Request.Params.Get("jpegQuality"));
 
             if (context.Request.Params.Get("shrink") != null && context.Request.Params.Get("shrink") != string.Empty)
                 this.ex.Options.Shrink = Convert.ToInt32(context.Request.Params.Get("shrink")) / 100.0;
@@ -197,7 +204,7 @@ namespace Barcodes.Barcode
             ErrorCodes encodeResult = this.ex.GenerateImage(context.Response.OutputStream, pictureWidth, pictureHeight, imgFormat);
 
             // throws application exception if some errors occur
-            if (encodeResult != ErrorCodes.OK)
+            if (encodeResult != ErrorCodes.EC_OK)
                 throw new System.ApplicationException("Cannot generate barcode image.");
         }
 

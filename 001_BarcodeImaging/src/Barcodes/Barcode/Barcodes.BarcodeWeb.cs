@@ -908,7 +908,7 @@ namespace Barcodes.Barcode
 			// exactly; adding, removing or reordering an option here without changing the format
 			// string shifts every later value into the wrong field of the image address.
 			requestString += string.Format(strFormat,
-				_BarcodeService.Options.strBarText,
+				HttpUtility.UrlEncode(_BarcodeService.Options.strBarText),
 				(int)_BarcodeService.Options.nBarType, 
 				(int)_BarcodeService.Options.nRotate ,
 				(int)_BarcodeService.Options.nBarAlign,
