@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using Barcodes.Barcode;
 using Xunit;
 using ZXing;
@@ -58,6 +59,144 @@ namespace Barcodes.Tests
             string src = Src(control);
             Assert.StartsWith("BarcodeGeneratorHandler.ashx?", src);
             Assert.Equal("A+B&C d", Read(Request.Run(new BarcodeGeneratorHandler(), src).Image, BarcodeFormat.CODE_128));
+        }
+    
+        [Fact]
+        public void StreamsEachImageFormat()
+        {
+            var control = Control(BarcodeTypes.Code39, "FORMATS");
+            foreach (var format in new[] { ImageFormat.Gif, ImageFormat.Jpeg, ImageFormat.Png, ImageFormat.Bmp })
+            {
+                var stream = new MemoryStream();
+                Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 400, 120, format));
+                var image = Image(stream.ToArray());
+                Assert.Equal(format.Guid, image.RawFormat.Guid);
+                Assert.Equal("FORMATS", Read(image, BarcodeFormat.CODE_39));
+            }
+        }
+
+        [Fact]
+        public void SavesFilesSizedInEachUnitAtTheGivenResolution()
+        {
+            var control = Control(BarcodeTypes.Code128, "Saved");
+            string file = Path.Combine(Path.GetTempPath(), "linear-test.tif");
+            var sizes = new[] { Tuple.Create(2000.0, 500.0, Dimensions.dmMils), Tuple.Create(2.0, 0.5, Dimensions.dmInches),
+                Tuple.Create(50.8, 12.7, Dimensions.dmMM), Tuple.Create(600.0, 150.0, Dimensions.dmPixels) };
+            foreach (var size in sizes)
+            {
+                Assert.Equal(ErrorCodes.EC_OK, control.SaveToImageFile(size.Item1, size.Item2, file, 300, size.Item3));
+                using (var image = new Bitmap(file))
+                {
+                    Assert.Equal(new Size(600, 150), image.Size);
+                    Assert.Equal(ImageFormat.Tiff.Guid, image.RawFormat.Guid);
+                    Assert.Equal("Saved", Read(image, BarcodeFormat.CODE_128));
+                }
+            }
+            Assert.Equal(ErrorCodes.EC_INVALIDARG, control.SaveToImageFile(2, 1, "barcode.txt", 300, Dimensions.dmInches));
+        }
+
+        [Fact]
+        public void DrawsOnGraphicsAndOnADeviceContext()
+        {
+            var control = Control(BarcodeTypes.Code93, "DRAWN");
+            using (var image = new Bitmap(500, 200))
+            using (var g = Graphics.FromImage(image))
+            {
+                g.Clear(Color.White);
+                Assert.Equal(ErrorCodes.EC_OK, control.DrawBarcodeToSize(50, 40, 400, 120, Dimensions.dmPixels, g));
+                Assert.Equal(Color.White.ToArgb(), image.GetPixel(20, 100).ToArgb());
+                Assert.Equal("DRAWN", Read(image, BarcodeFormat.CODE_93));
+            }
+            using (var image = new Bitmap(400, 120))
+            {
+                using (var g = Graphics.FromImage(image))
+                {
+                    IntPtr hdc = g.GetHdc();
+                    Assert.Equal(ErrorCodes.EC_OK, control.DrawBarcodeToSize(0, 0, 400, 120, Dimensions.dmPixels, hdc));
+                    g.ReleaseHdc(hdc);
+                }
+                Assert.Equal("DRAWN", Read(image, BarcodeFormat.CODE_93));
+            }
+        }
+
+        [Fact]
+        public void MeasuresTheSymbol()
+        {
+            // Code 39 "A": start, A and stop of 6 narrow and 3 wide (2.5) elements, two gaps, 10-module quiet zones.
+            var control = Control(BarcodeTypes.Code39, "A");
+            double width;
+            Assert.Equal(ErrorCodes.EC_OK, control.GetBarcodeWidth(10, 300, 300, Dimensions.dmMils, Dimensions.dmInches, out width));
+            Assert.Equal(0.625, width, 6);
+            Assert.Equal(ErrorCodes.EC_OK, control.GetBarcodeWidth(2, 300, 300, Dimensions.dmPixels, Dimensions.dmMM, out width));
+            Assert.Equal(125 / 300.0 * 25.4, width, 6);
+            // At one pixel a module a wide element takes three pixels: 3 x 15 + 2 + 20.
+            Assert.Equal(67, control.MinBarcodeWidth);
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.EC_INVALIDSIZE, control.WriteToBinaryStream(stream, 66, 100, ImageFormat.Png));
+            Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 67, 100, ImageFormat.Png));
+            control.ShowText = true;
+            Assert.Equal(ErrorCodes.EC_INVALIDSIZE, control.WriteToBinaryStream(stream, 200, 30, ImageFormat.Png));
+        }
+
+        [Fact]
+        public void ReportsDataTheTypeCannotEncode()
+        {
+            var control = Control(BarcodeTypes.Code39, "lower case");
+            Assert.False(control.IsBarTextOk);
+            Assert.Equal(0, control.MinBarcodeWidth);
+            Assert.Equal(ErrorCodes.EC_INVALIDDATATOENCODE, control.WriteToBinaryStream(new MemoryStream(), 400, 100, ImageFormat.Png));
+            control.BarType = BarcodeTypes.Code39Ext;
+            Assert.True(control.IsBarTextOk);
+            control.BarText = "\u00e9";
+            Assert.False(control.IsBarTextOk);
+            Assert.Contains("BarcodeImaging", control.About());
+        }
+
+        [Theory]
+        [InlineData(BarcodeTypes.Code39, "ABC", true, Code128CharSets.C128Auto, BarcodeFormat.CODE_39, "ABCX")]
+        [InlineData(BarcodeTypes.Code39Ext, "Hello, World!", false, Code128CharSets.C128Auto, BarcodeFormat.CODE_39, "Hello, World!")]
+        [InlineData(BarcodeTypes.Code93, "CODE 93/$", false, Code128CharSets.C128Auto, BarcodeFormat.CODE_93, "CODE 93/$")]
+        [InlineData(BarcodeTypes.Code93Ext, "Full ascii: ~{x}", false, Code128CharSets.C128Auto, BarcodeFormat.CODE_93, "Full ascii: ~{x}")]
+        [InlineData(BarcodeTypes.Codabar, "B31-117.01$D", false, Code128CharSets.C128Auto, BarcodeFormat.CODABAR, "31-117.01$")]
+        [InlineData(BarcodeTypes.Code128, "AB\tC", false, Code128CharSets.C128A, BarcodeFormat.CODE_128, "AB\tC")]
+        [InlineData(BarcodeTypes.Code128, "set b", false, Code128CharSets.C128B, BarcodeFormat.CODE_128, "set b")]
+        [InlineData(BarcodeTypes.Code128, "123456x", false, Code128CharSets.C128C, BarcodeFormat.CODE_128, "123456x")]
+        [InlineData(BarcodeTypes.Code128, "ab\t12345678\n", false, Code128CharSets.C128Auto, BarcodeFormat.CODE_128, "ab\t12345678\n")]
+        [InlineData(BarcodeTypes.Interl25, "1234567", true, Code128CharSets.C128Auto, BarcodeFormat.ITF, "12345670")]
+        public void EncodesEachSymbology(BarcodeTypes type, string data, bool check, Code128CharSets set, BarcodeFormat format, string expected)
+        {
+            var control = Control(type, data);
+            control.CalcCheck = check;
+            control.Code128CharSet = set;
+            Assert.True(control.IsBarTextOk);
+            Assert.Equal(expected, Stream(control, format, 500, 120));
+        }
+
+        [Fact]
+        public void Code11DrawsItsPatternsAndChecks()
+        {
+            // "12-3": C check = (3*1 + 10*2 + 2*3 + 1*4) mod 11 = 0; no K check under ten characters.
+            var control = Control(BarcodeTypes.Code11, "12-3");
+            control.CalcCheck = true;
+            control.ShowQuietZone = false;
+            control.ShowText = false;
+            control.Wide2NarrowRatio = 2;
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 200, 40, ImageFormat.Png));
+            var image = Image(stream.ToArray());
+            var runs = new System.Text.StringBuilder();
+            for (int x = 0; x < image.Width;)
+            {
+                int start = x;
+                bool bar = image.GetPixel(x, 20).R == 0;
+                while (x < image.Width && (image.GetPixel(x, 20).R == 0) == bar) x++;
+                runs.Append(x - start).Append(' ');
+            }
+            // The runs after the left border line and the space beside it.
+            string modules = string.Concat(runs.ToString().Split(' ').Skip(2).Take(41));
+            int unit = modules[0] - '0';
+            string pattern = modules.Replace((2 * unit).ToString(), "W").Replace(unit.ToString(), "n");
+            Assert.Equal("nnWWn" + "n" + "WnnnW" + "n" + "nWnnW" + "n" + "nnWnn" + "n" + "WWnnn" + "n" + "nnnnW" + "n" + "nnWWn", pattern);
         }
     }
 }

@@ -24,10 +24,11 @@ namespace Barcodes.Barcode
         #region IHttpHandler members
 
         // This property must be implemented in order for ASP.NET to determine whether this 
-        // IHttpHandler implementation is reusable.
+        // IHttpHandler implementation is reusable. It is not: the renderer keeps the options
+        // of the request it served, which would leak into the next request.
         public bool IsReusable
         {
-            get { return true; }
+            get { return false; }
         }
 
 
