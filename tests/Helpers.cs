@@ -51,6 +51,7 @@ namespace Barcodes.Tests
         {
             var reader = new BarcodeReader();
             reader.Options.TryHarder = true;
+            reader.Options.AssumeGS1 = true;
             reader.Options.PossibleFormats = formats;
             reader.AutoRotate = true;
             var result = reader.Decode(image);

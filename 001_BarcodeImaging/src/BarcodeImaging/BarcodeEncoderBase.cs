@@ -28,15 +28,15 @@ namespace BarcodeImaging
     private static readonly byte Factor10 = 10;
     internal CapacityList ModuleBuffer;
     internal BarcodeAttributes Attributes;
-    private int moduleWidth;
+    protected int moduleWidth;
     internal int Width;
     internal int Height;
     private bool isDrawn;
     private double scale;
-    private Rectangle drawArea;
-    private SolidBrush barBrush;
+    protected Rectangle drawArea;
+    protected SolidBrush barBrush;
     private SolidBrush backBrush;
-    private SolidBrush textBrush;
+    protected SolidBrush textBrush;
     /// <summary>The human-readable text of the last encode.</summary>
     internal string Text = "";
     /// <summary>The symbology's quiet zone at each side, in modules.</summary>

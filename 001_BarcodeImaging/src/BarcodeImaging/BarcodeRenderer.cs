@@ -59,6 +59,10 @@ namespace BarcodeImaging
         case BarcodeTypes.Codabar: return new CodabarEncoder(barcodeAttrib);
         case BarcodeTypes.Code11: return new Code11Encoder(barcodeAttrib);
         case BarcodeTypes.Code128: return new Pdf417Encoder(barcodeAttrib);
+        case BarcodeTypes.UCCEAN128: case BarcodeTypes.EAN14: case BarcodeTypes.SSCC18: return new CheckedBarcode(barcodeAttrib);
+        case BarcodeTypes.EAN8: case BarcodeTypes.EAN13: case BarcodeTypes.EANAdd2: case BarcodeTypes.EANAdd5:
+        case BarcodeTypes.UPCA: case BarcodeTypes.UPCE: return new ParityBarcode(barcodeAttrib);
+        case BarcodeTypes.PostNet: case BarcodeTypes.PlaNet: return new TextBarcode(barcodeAttrib);
         default: return new PatternBarcode(barcodeAttrib);
       }
     }

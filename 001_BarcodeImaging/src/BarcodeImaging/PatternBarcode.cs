@@ -32,7 +32,57 @@ namespace BarcodeImaging
             if (!IsDigits(data))
                 return this.Invalid();
             string check = this.Attributes.AddChecksum ? Mod10(data).ToString() : "";
-            return this.Interleaved(data, check);
+            switch (this.Attributes.BarcodeType)
+            {
+                case BarcodeTypes.ITF14:
+                    if (data.Length == 13)
+                        return this.Interleaved(data, Mod10(data).ToString());
+                    if (data.Length != 14 || data[13] != Mod10(data.Substring(0, 13)))
+                        return this.Invalid();
+                    return this.Interleaved(data, "");
+                case BarcodeTypes.Industr25:
+                    this.AddFlags(new byte[] { 1, 0, 1, 0, 0, 0 }, true);
+                    foreach (char c in data + check)
+                        foreach (byte flag in Digits[c - '0'])
+                            this.AddFlags(new byte[] { flag, 0 }, true);
+                    this.AddFlags(new byte[] { 1, 0, 0, 0, 1 }, true);
+                    break;
+                case BarcodeTypes.MSI:
+                    check = this.Attributes.AddChecksum ? Luhn(data) : "";
+                    this.AddWidths(new byte[] { 2, 1 }, 0, 2, true);
+                    foreach (char c in data + check)
+                        for (int bit = 3; bit >= 0; bit--)
+                            this.AddWidths(new byte[] { 2, 1, 2 }, ((c - '0') >> bit & 1) == 1 ? 0 : 1, 2, true);
+                    this.AddWidths(new byte[] { 1, 2, 1 }, 0, 3, true);
+                    break;
+                default:
+                    return this.Interleaved(data, check);
+            }
+            this.Text = data + (this.Attributes.ShowCheckSum ? check : "");
+            return ErrorCodes.EC_OK;
+        }
+
+        /// <summary>The MSI mod-10 check: every other digit from the right doubled.</summary>
+        private static string Luhn(string digits)
+        {
+            int sum = 0;
+            for (int i = 0; i < digits.Length; i++)
+            {
+                int value = (digits[digits.Length - 1 - i] - '0') * (i % 2 == 0 ? 2 : 1);
+                sum += value / 10 + value % 10;
+            }
+            return ((10 - sum % 10) % 10).ToString();
+        }
+
+        /// <summary>ITF-14 with ShowBarcodeBorder: bearer bars above and below the bars.</summary>
+        protected override void DrawBars(System.Drawing.Graphics g)
+        {
+            base.DrawBars(g);
+            if (this.Attributes.BarcodeType == BarcodeTypes.ITF14 && this.Attributes.ShowBarcodeBorder)
+            {
+                g.FillRectangle(this.barBrush, 0, this.drawArea.Y, this.Width, 2 * this.moduleWidth);
+                g.FillRectangle(this.barBrush, 0, this.drawArea.Bottom - 2 * this.moduleWidth, this.Width, 2 * this.moduleWidth);
+            }
         }
 
         /// <summary>

@@ -40,7 +40,10 @@ namespace BarcodeImaging
       bool auto = this.Attributes.CharSet == Code128CharSets.C128Auto;
       Code128CharSets set = this.Attributes.CharSet;
       if (auto)
-        set = DigitRun(data, 0) >= 4 && DigitRun(data, 0) % 2 == 0 ? Code128CharSets.C128C : SetFor(data, 0);
+      {
+        int lead = data[0] == Fnc1 ? 1 : 0;
+        set = DigitRun(data, lead) >= 4 && DigitRun(data, lead) % 2 == 0 ? Code128CharSets.C128C : SetFor(data, lead);
+      }
       List<int> codes = new List<int>();
       codes.Add(set == Code128CharSets.C128A ? 103 : set == Code128CharSets.C128B ? 104 : 105);
       for (int i = 0; i < data.Length;)

@@ -1,10 +1,23 @@
 namespace BarcodeImaging
 {
+    using Barcodes.Barcode;
+    using System.Collections.Generic;
+    using System.Drawing;
+
     /// <summary>
-    /// Adds nothing to BarcodeEncoderBase beyond its own type.
+    /// PostNet and PlaNet: five bars a digit, tall and short, between frame bars, with the mod-10
+    /// check digit.
     /// </summary>
     internal sealed class TextBarcode : BarcodeEncoderBase 
     {
+        /// <summary>The PostNet digits, 1 for a tall bar; PlaNet swaps the heights.</summary>
+        private static readonly byte[][] Digits = new byte[][] {
+            new byte[] { 1, 1, 0, 0, 0 }, new byte[] { 0, 0, 0, 1, 1 }, new byte[] { 0, 0, 1, 0, 1 },
+            new byte[] { 0, 0, 1, 1, 0 }, new byte[] { 0, 1, 0, 0, 1 }, new byte[] { 0, 1, 0, 1, 0 },
+            new byte[] { 0, 1, 1, 0, 0 }, new byte[] { 1, 0, 0, 0, 1 }, new byte[] { 1, 0, 0, 1, 0 },
+            new byte[] { 1, 0, 1, 0, 0 } };
+
+        private List<bool> tall = new List<bool>();
 
         /// <summary>
         /// Passes the attributes straight to BarcodeEncoderBase.
@@ -14,6 +27,47 @@ namespace BarcodeImaging
         {
         }
 
+        internal override ErrorCodes Encode()
+        {
+            this.ModuleBuffer.Clear();
+            this.tall.Clear();
+            string data = this.Attributes.Data ?? "";
+            bool planet = this.Attributes.BarcodeType == BarcodeTypes.PlaNet;
+            int[] lengths = planet ? new int[] { 11, 13 } : new int[] { 5, 9, 11 };
+            if (!IsDigits(data) || System.Array.IndexOf(lengths, data.Length) < 0)
+                return this.Invalid();
+            int sum = 0;
+            foreach (char c in data)
+                sum += c - '0';
+            char check = (char)('0' + (Value10 - sum % Value10) % Value10);
+            this.AddBar(true);
+            foreach (char c in data + check)
+                foreach (byte flag in Digits[c - '0'])
+                    this.AddBar((flag == Value1) != planet);
+            this.AddBar(true);
+            this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
+            this.Text = data + (this.Attributes.ShowCheckSum ? check.ToString() : "");
+            return ErrorCodes.EC_OK;
+        }
+
+        private void AddBar(bool isTall)
+        {
+            this.Add(Value1, true);
+            this.Add(Value1, false);
+            this.tall.Add(isTall);
+        }
+
+        /// <summary>Short bars are two fifths of the tall ones, on the same base line.</summary>
+        protected override void DrawBars(Graphics g)
+        {
+            for (int i = 0; i < this.ModuleBuffer.Count; i += 2)
+            {
+                int width;
+                int x = this.ElementX(i, out width);
+                int height = this.tall[i / 2] ? this.drawArea.Height : this.drawArea.Height * 2 / 5;
+                this.FillBar(g, x, width, this.drawArea.Bottom - height, height);
+            }
+        }
     }
 
 } // end namespace
