@@ -58,6 +58,27 @@ namespace Barcodes.Tests
             return result == null ? null : result.Text;
         }
 
+        /// <summary>
+        /// The elements along row y after the left border line and its space, narrow as n and
+        /// twice as wide as W.
+        /// </summary>
+        public static string Pattern(Bitmap image, int y, int count)
+        {
+            var runs = new System.Collections.Generic.List<int>();
+            for (int x = 0; x < image.Width;)
+            {
+                int start = x;
+                bool bar = image.GetPixel(x, y).R < 128;
+                while (x < image.Width && (image.GetPixel(x, y).R < 128) == bar) x++;
+                runs.Add(x - start);
+            }
+            int narrow = System.Linq.Enumerable.Min(runs.GetRange(2, count));
+            string pattern = "";
+            for (int i = 2; i < 2 + count; i++)
+                pattern += runs[i] == narrow ? "n" : runs[i] == 2 * narrow ? "W" : "?";
+            return pattern;
+        }
+
         public static Bitmap Image(byte[] bytes) { return new Bitmap(new MemoryStream(bytes)); }
     }
 }

@@ -62,6 +62,22 @@ namespace Barcodes.Tests
         }
     
         [Fact]
+        public void TurnsColoursAndClearsTheImage()
+        {
+            Request request;
+            Assert.Equal("Turned", Handler("value=Turned&type=7&orientation=90&barForeColor=0000FF&barBackColor=FFFF00&pictureWidth=150&pictureHeight=500", BarcodeFormat.CODE_128, out request));
+            Bitmap image = request.Image;
+            Assert.Equal(new Size(150, 500), image.Size);
+            Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), image.GetPixel(75, 20).ToArgb());
+            Assert.Contains(Enumerable.Range(0, 150).Select(x => image.GetPixel(x, 250).ToArgb()), c => c == Color.Blue.ToArgb());
+            var control = Control(BarcodeTypes.Code39, "CLEAR");
+            control.Transparent = true;
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 400, 120, ImageFormat.Png));
+            Assert.Equal(0, Image(stream.ToArray()).GetPixel(200, 2).A);
+        }
+
+        [Fact]
         public void StreamsEachImageFormat()
         {
             var control = Control(BarcodeTypes.Code39, "FORMATS");
@@ -183,19 +199,7 @@ namespace Barcodes.Tests
             control.Wide2NarrowRatio = 2;
             var stream = new MemoryStream();
             Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 200, 40, ImageFormat.Png));
-            var image = Image(stream.ToArray());
-            var runs = new System.Text.StringBuilder();
-            for (int x = 0; x < image.Width;)
-            {
-                int start = x;
-                bool bar = image.GetPixel(x, 20).R == 0;
-                while (x < image.Width && (image.GetPixel(x, 20).R == 0) == bar) x++;
-                runs.Append(x - start).Append(' ');
-            }
-            // The runs after the left border line and the space beside it.
-            string modules = string.Concat(runs.ToString().Split(' ').Skip(2).Take(41));
-            int unit = modules[0] - '0';
-            string pattern = modules.Replace((2 * unit).ToString(), "W").Replace(unit.ToString(), "n");
+            string pattern = Pattern(Image(stream.ToArray()), 20, 41);
             Assert.Equal("nnWWn" + "n" + "WnnnW" + "n" + "nWnnW" + "n" + "nnWnn" + "n" + "WWnnn" + "n" + "nnnnW" + "n" + "nnWWn", pattern);
         }
     }

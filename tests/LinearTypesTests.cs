@@ -70,6 +70,15 @@ namespace Barcodes.Tests
             Assert.Equal(ErrorCodes.EC_INVALIDDATATOENCODE, control.WriteToBinaryStream(new MemoryStream(), 500, 150, ImageFormat.Png));
         }
 
+        [Fact]
+        public void Industrial2of5DrawsDigitsInTheBars()
+        {
+            var control = new BarcodeWebControl { BarType = BarcodeTypes.Industr25, BarText = "12", ShowText = false, ShowQuietZone = false, Wide2NarrowRatio = 2 };
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 300, 40, ImageFormat.Png));
+            Assert.Equal("WnWnnn" + "WnnnnnnnWn" + "nnWnnnnnWn" + "WnnnW", Pattern(Image(stream.ToArray()), 20, 31));
+        }
+
         [Theory]
         [InlineData(BarcodeTypes.PostNet, "12345", "123455")]
         [InlineData(BarcodeTypes.PlaNet, "12345678901", "123456789014")]
