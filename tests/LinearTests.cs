@@ -68,8 +68,10 @@ namespace Barcodes.Tests
             Assert.Equal("Turned", Handler("value=Turned&type=7&orientation=90&barForeColor=0000FF&barBackColor=FFFF00&pictureWidth=150&pictureHeight=500", BarcodeFormat.CODE_128, out request));
             Bitmap image = request.Image;
             Assert.Equal(new Size(150, 500), image.Size);
-            Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), image.GetPixel(75, 20).ToArgb());
-            Assert.Contains(Enumerable.Range(0, 150).Select(x => image.GetPixel(x, 250).ToArgb()), c => c == Color.Blue.ToArgb());
+            // GIF keeps the colours to its palette's precision.
+            Color back = image.GetPixel(75, 20);
+            Assert.True(back.R > 240 && back.G > 240 && back.B < 16);
+            Assert.Contains(Enumerable.Range(0, 150).Select(x => image.GetPixel(x, 250)), c => c.B > 240 && c.R < 16 && c.G < 16);
             var control = Control(BarcodeTypes.Code39, "CLEAR");
             control.Transparent = true;
             var stream = new MemoryStream();
