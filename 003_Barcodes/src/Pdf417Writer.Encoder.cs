@@ -161,12 +161,12 @@ namespace Barcodes
 				private void Encode(double aspect)
 				{
 					mcBitMatrix.Clear();
-					List<ushort> data = new List<ushort>();
+					List<ushort> data = new List<ushort>(), macro = new List<ushort>();
 					mcLast2DError = Compact(msData ?? "", data);
 					if (mcLast2DError == ErrorCodes.EC_OK && m_bMacroPDF)
-						mcLast2DError = MacroBlock(data);
+						mcLast2DError = MacroBlock(macro);
 					if (mcLast2DError == ErrorCodes.EC_OK)
-						mcLast2DError = Layout(data, aspect);
+						mcLast2DError = Layout(data, macro, aspect);
 					mbBarCodeIsValid = mcLast2DError == ErrorCodes.EC_OK;
 				}
 
@@ -410,15 +410,16 @@ namespace Barcodes
 
 				/// <summary>
 				/// Chooses the error-correction level, columns and rows, pads, appends the
-				/// error correction and builds the rows.
+				/// error correction and builds the rows. The pad codewords go between the data and the
+				/// Macro PDF417 control block.
 				/// </summary>
-				private ErrorCodes Layout(List<ushort> data, double aspect)
+				private ErrorCodes Layout(List<ushort> data, List<ushort> macro, double aspect)
 				{
 					if (mnColumnCount < 0 || mnColumnCount > MAX_COLUMNS)
 						return ErrorCodes.EC_COLUMNSCOUNT;
 					if (mnRowCount != 0 && (mnRowCount < MIN_ROWS || mnRowCount > MAX_ROWS))
 						return ErrorCodes.EC_ROWSCOUNT;
-					int n = data.Count;
+					int n = data.Count + macro.Count;
 					miErrCorrLevel = mcECLevel != ErrorCorrectionLevels.eclAuto ? (int)mcECLevel
 						: n <= 40 ? 2 : n <= 160 ? 3 : n <= 320 ? 4 : 5;
 					int k = 2 << miErrCorrLevel;
@@ -451,8 +452,9 @@ namespace Barcodes
 						return ErrorCodes.EC_REDUCECOLUMNSCOUNT;
 					if (mnColumns == 0 || mnColumns > MAX_COLUMNS || mnRows > MAX_ROWS || mnColumns * mnRows < n + k)
 						return ErrorCodes.EC_COLUMNSANDROWS0;
-					while (data.Count < mnColumns * mnRows - k)
+					while (data.Count < mnColumns * mnRows - k - macro.Count)
 						data.Add(TextLatch);
+					data.AddRange(macro);
 					data[0] = (ushort)data.Count;
 					data.AddRange(mcECEngine.ErrorCorrection(data, miErrCorrLevel, mcLookupTables));
 					for (int row = 0; row < mnRows; row++)
