@@ -527,7 +527,7 @@ namespace Barcodes.DataMatrix
 			string a = StringResources.ReadImageUrlFormat();
 
 			string s2 = string.Format(a,
-				m_Matrix.DataToEncode,
+				HttpUtility.UrlEncode(m_Matrix.DataToEncode),
 				(int)m_Matrix.PreferredFormat,
 				(int)m_Matrix.EncodingMode,
 				(int)m_Matrix.Orientation,

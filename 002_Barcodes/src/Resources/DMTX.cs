@@ -175,6 +175,34 @@ namespace Barcodes.Resources
             }
             return data;
         }
+
+        // Named plain values the handler and the control read, with the parameter names, content
+        // type and formats the PDF417 handler and control write out for the same roles.
+        internal static String ReadOrientationParam() { return "angle"; }
+        internal static String ReadQuietZoneParam() { return "quiet"; }
+        internal static String ReadQuietZoneOnValue1() { return "y"; }
+        internal static String ReadQuietZoneOnValue2() { return "yes"; }
+        internal static String ReadQuietZoneOnValue3() { return "1"; }
+        internal static String ReadAlignHParam() { return "alignh"; }
+        internal static String ReadAlignVParam() { return "alignv"; }
+        internal static String ReadBackColorParam() { return "bcolor"; }
+        internal static String ReadForeColorParam() { return "fcolor"; }
+        internal static String ReadJpegQualityParam() { return "qjpeg"; }
+        internal static String ReadImageFormatParam() { return "img"; }
+        internal static String ReadJpegFormatName1() { return "jpg"; }
+        internal static String ReadJpegFormatName2() { return "jpeg"; }
+        internal static String ReadDefaultContentType() { return "image/gif"; }
+        internal static String ReadEncodeErrorMessage() { return "Error WriteToBinaryStream"; }
+        internal static String ReadAlternateTextKey() { return "AlternateText"; }
+        internal static String ReadHexByteFormat() { return "{0:X}"; }
+        internal static String ReadHexPadding() { return "0"; }
+        internal static String ReadImageUrlBase() { return "DataMatrixGeneratorHandler.ashx?"; }
+        internal static String ReadImageUrlFormat()
+        {
+            return "data={0}&fmt={1}&cmode={2}&angle={3}&quiet={4}&alignh={5}&alignv={6}&bcolor={7}{8}{9}"
+                + "&fcolor={10}{11}{12}&qjpeg={13}&img={14}&w={15}&h={16}";
+        }
+        internal static String ReadAboutText() { return System.Reflection.Assembly.GetExecutingAssembly().FullName; }
     }
 }
 
