@@ -127,6 +127,7 @@ namespace Barcodes.Tests
             using (var image = new Bitmap(file))
             {
                 Assert.Equal(new Size(150, 150), image.Size);
+                Assert.Equal(150, image.HorizontalResolution, 0);
                 Assert.Equal("Drawn", Read(image, BarcodeFormat.DATA_MATRIX));
             }
             control.Transparent = true;

@@ -97,7 +97,7 @@ namespace Barcodes.Tests
         public void SavesFilesSizedInEachUnitAtTheGivenResolution()
         {
             var control = Control(BarcodeTypes.Code128, "Saved");
-            string file = Path.Combine(Path.GetTempPath(), "linear-test.tif");
+            string file = Path.Combine(Path.GetTempPath(), "linear-test.png");
             var sizes = new[] { Tuple.Create(2000.0, 500.0, Dimensions.dmMils), Tuple.Create(2.0, 0.5, Dimensions.dmInches),
                 Tuple.Create(50.8, 12.7, Dimensions.dmMM), Tuple.Create(600.0, 150.0, Dimensions.dmPixels) };
             foreach (var size in sizes)
@@ -106,7 +106,8 @@ namespace Barcodes.Tests
                 using (var image = new Bitmap(file))
                 {
                     Assert.Equal(new Size(600, 150), image.Size);
-                    Assert.Equal(ImageFormat.Tiff.Guid, image.RawFormat.Guid);
+                    Assert.Equal(ImageFormat.Png.Guid, image.RawFormat.Guid);
+                    Assert.Equal(300, image.HorizontalResolution, 0);
                     Assert.Equal("Saved", Read(image, BarcodeFormat.CODE_128));
                 }
             }

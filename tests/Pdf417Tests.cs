@@ -151,6 +151,8 @@ namespace Barcodes.Tests
             using (var image = new Bitmap(file))
             {
                 Assert.Equal(new Size(200, 400), image.Size);
+                // 200 dots per inch as the BMP header's pixels per metre
+                Assert.Equal(7874, BitConverter.ToInt32(File.ReadAllBytes(file), 38));
                 Assert.Equal(Color.Yellow.ToArgb(), image.GetPixel(1, 1).ToArgb());
                 image.RotateFlip(RotateFlipType.Rotate270FlipNone);
                 Assert.Equal("Saved PDF417", Read(image, BarcodeFormat.PDF_417));

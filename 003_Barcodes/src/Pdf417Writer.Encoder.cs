@@ -102,19 +102,19 @@ namespace Barcodes
 				{
 					ErrorCodes result = Render(width, height, 0);
 					if (result == ErrorCodes.EC_OK)
-						Save(stream, fmt);
+						ImageFile.Save(mcLocalBitmap, stream, fmt, m_nJPEGQuality);
 					return result;
 				}
 
 				internal ErrorCodes SaveToImageFile(double cx, double cy, string sFileName, int lRes, Dimensions dm)
 				{
-					ImageFormat fmt = FormatOf(sFileName);
+					ImageFormat fmt = ImageFile.FormatOf(sFileName);
 					if (fmt == null || lRes <= 0)
 						return ErrorCodes.EC_INVALIDARG;
-					ErrorCodes result = Render((int)ToPixels(cx, dm, lRes), (int)ToPixels(cy, dm, lRes), lRes);
+					ErrorCodes result = Render((int)ImageFile.ToPixels(cx, (int)dm, lRes, MM_PER_INCH), (int)ImageFile.ToPixels(cy, (int)dm, lRes, MM_PER_INCH), lRes);
 					if (result == ErrorCodes.EC_OK)
 						using (FileStream file = File.Create(sFileName))
-							Save(file, fmt);
+							ImageFile.Save(mcLocalBitmap, file, fmt, m_nJPEGQuality);
 					return result;
 				}
 
@@ -128,8 +128,8 @@ namespace Barcodes
 				{
 					if (gr == null)
 						return ErrorCodes.EC_INVALIDARG;
-					return Draw(gr, new Rectangle((int)ToPixels(x, dm, gr.DpiX), (int)ToPixels(y, dm, gr.DpiY),
-						(int)ToPixels(cx, dm, gr.DpiX), (int)ToPixels(cy, dm, gr.DpiY)), miQRO);
+					return Draw(gr, new Rectangle((int)ImageFile.ToPixels(x, (int)dm, gr.DpiX, MM_PER_INCH), (int)ImageFile.ToPixels(y, (int)dm, gr.DpiY, MM_PER_INCH),
+						(int)ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MM_PER_INCH), (int)ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MM_PER_INCH)), miQRO);
 				}
 
 				/// <summary>The symbol's size, quiet zone included, for a module width of xDim in dmIn.</summary>
@@ -142,9 +142,9 @@ namespace Barcodes
 						Encode(0);
 					if (mcLast2DError != ErrorCodes.EC_OK)
 						return mcLast2DError;
-					double module = ToPixels(xDim, dmIn, xRes) / xRes;
-					width = (ModulesWide() + 2 * miQuietZone * miQRO) * module * xRes / ToPixels(1, dmOut, xRes);
-					height = (mnRows * mdY2XRatio + 2 * miQuietZone * miQRO) * module * yRes / ToPixels(1, dmOut, yRes);
+					double module = ImageFile.ToPixels(xDim, (int)dmIn, xRes, MM_PER_INCH) / xRes;
+					width = (ModulesWide() + 2 * miQuietZone * miQRO) * module * xRes / ImageFile.ToPixels(1, (int)dmOut, xRes, MM_PER_INCH);
+					height = (mnRows * mdY2XRatio + 2 * miQuietZone * miQRO) * module * yRes / ImageFile.ToPixels(1, (int)dmOut, yRes, MM_PER_INCH);
 					return ErrorCodes.EC_OK;
 				}
 				#endregion
@@ -490,29 +490,7 @@ namespace Barcodes
 				#endregion
 
 				#region Drawing
-				private static double ToPixels(double value, Dimensions dm, double res)
-				{
-					switch (dm)
-					{
-						case Dimensions.dmMils: return value * res / 1000;
-						case Dimensions.dmInches: return value * res;
-						case Dimensions.dmMM: return value * res / MM_PER_INCH;
-						default: return value;
-					}
-				}
 
-				private static ImageFormat FormatOf(string fileName)
-				{
-					switch (Path.GetExtension(fileName ?? "").ToLowerInvariant())
-					{
-						case ".bmp": return ImageFormat.Bmp;
-						case ".gif": return ImageFormat.Gif;
-						case ".jpg": case ".jpeg": return ImageFormat.Jpeg;
-						case ".png": return ImageFormat.Png;
-						case ".tif": case ".tiff": return ImageFormat.Tiff;
-						default: return null;
-					}
-				}
 
 				private ErrorCodes Render(int width, int height, int res)
 				{
@@ -525,20 +503,6 @@ namespace Barcodes
 						return Draw(g, new Rectangle(0, 0, width, height), miBQRO);
 				}
 
-				private void Save(Stream stream, ImageFormat fmt)
-				{
-					using (MemoryStream buffer = new MemoryStream())
-					{
-						ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == fmt.Guid);
-						EncoderParameters parameters = new EncoderParameters(1);
-						parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)m_nJPEGQuality);
-						if (codec != null && fmt.Guid == ImageFormat.Jpeg.Guid)
-							mcLocalBitmap.Save(buffer, codec, parameters);
-						else
-							mcLocalBitmap.Save(buffer, fmt);
-						buffer.WriteTo(stream);
-					}
-				}
 
 				/// <summary>
 				/// Draws the symbol in area: modules as large as fit, rows Y2X times the module

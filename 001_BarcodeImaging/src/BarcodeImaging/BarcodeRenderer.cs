@@ -76,19 +76,19 @@ namespace BarcodeImaging
     {
       ErrorCodes result = this.Render(width, height, 0);
       if (result == ErrorCodes.EC_OK)
-        this.Save(stream, fmt);
+        Barcodes.ImageFile.Save(this.bitmap, stream, fmt, this.Options.JPEGQuality);
       return result;
     }
 
     internal ErrorCodes SaveToImageFile(double cx, double cy, string sFileName, int lRes, Dimensions dm)
     {
-      ImageFormat fmt = FormatOf(sFileName);
+      ImageFormat fmt = Barcodes.ImageFile.FormatOf(sFileName);
       if (fmt == null || lRes <= 0)
         return ErrorCodes.EC_INVALIDARG;
-      ErrorCodes result = this.Render((int)ToPixels(cx, dm, lRes), (int)ToPixels(cy, dm, lRes), lRes);
+      ErrorCodes result = this.Render((int)Barcodes.ImageFile.ToPixels(cx, (int)dm, lRes, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(cy, (int)dm, lRes, MillimetersPerInch), lRes);
       if (result == ErrorCodes.EC_OK)
         using (FileStream file = File.Create(sFileName))
-          this.Save(file, fmt);
+          Barcodes.ImageFile.Save(this.bitmap, file, fmt, this.Options.JPEGQuality);
       return result;
     }
 
@@ -102,8 +102,8 @@ namespace BarcodeImaging
     {
       if (gr == null)
         return ErrorCodes.EC_INVALIDARG;
-      RectangleF area = new RectangleF((int)ToPixels(x, dm, gr.DpiX), (int)ToPixels(y, dm, gr.DpiY),
-        (int)ToPixels(cx, dm, gr.DpiX), (int)ToPixels(cy, dm, gr.DpiY));
+      RectangleF area = new RectangleF((int)Barcodes.ImageFile.ToPixels(x, (int)dm, gr.DpiX, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(y, (int)dm, gr.DpiY, MillimetersPerInch),
+        (int)Barcodes.ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MillimetersPerInch));
       if (area.Width <= 0 || area.Height <= 0)
         return ErrorCodes.EC_INVALIDSIZE;
       return this.encoder.Draw(gr, area);
@@ -117,34 +117,11 @@ namespace BarcodeImaging
         return ErrorCodes.EC_INVALIDARG;
       ErrorCodes result = this.encoder.Encode();
       if (result == ErrorCodes.EC_OK)
-        width = ToPixels(lModule, dmIn, xRes) * this.encoder.Modules() / ToPixels(1, dmOut, xRes);
+        width = Barcodes.ImageFile.ToPixels(lModule, (int)dmIn, xRes, MillimetersPerInch) * this.encoder.Modules() / Barcodes.ImageFile.ToPixels(1, (int)dmOut, xRes, MillimetersPerInch);
       return result;
     }
 
-    /// <summary>A size in dm as pixels at res dots per inch.</summary>
-    private static double ToPixels(double value, Dimensions dm, double res)
-    {
-      switch (dm)
-      {
-        case Dimensions.dmMils: return value * res / 1000;
-        case Dimensions.dmInches: return value * res;
-        case Dimensions.dmMM: return value * res / MillimetersPerInch;
-        default: return value;
-      }
-    }
 
-    private static ImageFormat FormatOf(string fileName)
-    {
-      switch (Path.GetExtension(fileName ?? "").ToLowerInvariant())
-      {
-        case ".bmp": return ImageFormat.Bmp;
-        case ".gif": return ImageFormat.Gif;
-        case ".jpg": case ".jpeg": return ImageFormat.Jpeg;
-        case ".png": return ImageFormat.Png;
-        case ".tif": case ".tiff": return ImageFormat.Tiff;
-        default: return null;
-      }
-    }
 
     /// <summary>Draws the symbol on a new bitmap of width by height pixels; res 0 keeps the default.</summary>
     private ErrorCodes Render(int width, int height, int res)
@@ -158,19 +135,5 @@ namespace BarcodeImaging
         return this.encoder.Draw(g, new RectangleF(0, 0, width, height));
     }
 
-    private void Save(Stream stream, ImageFormat fmt)
-    {
-      using (MemoryStream buffer = new MemoryStream())
-      {
-        ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == fmt.Guid);
-        EncoderParameters parameters = new EncoderParameters(1);
-        parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)this.Options.JPEGQuality);
-        if (codec != null && fmt.Guid == ImageFormat.Jpeg.Guid)
-          this.bitmap.Save(buffer, codec, parameters);
-        else
-          this.bitmap.Save(buffer, fmt);
-        buffer.WriteTo(stream);
-      }
-    }
   }
 }

@@ -510,19 +510,19 @@ namespace Barcodes.DataMatrix
 		{
 			ErrorCodes result = Render(width, height, 0);
 			if (result == ErrorCodes.Ok)
-				Save(stream, fmt);
+				ImageFile.Save(m_Bitmap, stream, fmt, JPEGQuality);
 			return result;
 		}
 
 		public ErrorCodes SaveToImageFile(double cx, double cy, string sFileName, int lRes, Dimensions dm)
 		{
-			ImageFormat fmt = FormatOf(sFileName);
+			ImageFormat fmt = ImageFile.FormatOf(sFileName);
 			if (fmt == null || lRes <= 0)
 				return ErrorCodes.EC_INVALIDARG;
-			ErrorCodes result = Render((int)ToPixels(cx, dm, lRes), (int)ToPixels(cy, dm, lRes), lRes);
+			ErrorCodes result = Render((int)ImageFile.ToPixels(cx, (int)dm, lRes, 25.4), (int)ImageFile.ToPixels(cy, (int)dm, lRes, 25.4), lRes);
 			if (result == ErrorCodes.Ok)
 				using (FileStream file = File.Create(sFileName))
-					Save(file, fmt);
+					ImageFile.Save(m_Bitmap, file, fmt, JPEGQuality);
 			return result;
 		}
 
@@ -536,8 +536,8 @@ namespace Barcodes.DataMatrix
 		{
 			if (gr == null)
 				return ErrorCodes.EC_INVALIDARG;
-			return Draw(gr, new Rectangle((int)ToPixels(x, dm, gr.DpiX), (int)ToPixels(y, dm, gr.DpiY),
-				(int)ToPixels(cx, dm, gr.DpiX), (int)ToPixels(cy, dm, gr.DpiY)));
+			return Draw(gr, new Rectangle((int)ImageFile.ToPixels(x, (int)dm, gr.DpiX, 25.4), (int)ImageFile.ToPixels(y, (int)dm, gr.DpiY, 25.4),
+				(int)ImageFile.ToPixels(cx, (int)dm, gr.DpiX, 25.4), (int)ImageFile.ToPixels(cy, (int)dm, gr.DpiY, 25.4)));
 		}
 
 		/// <summary>The symbol's size, quiet zone included, for a module of lModule in dmIn.</summary>
@@ -549,35 +549,13 @@ namespace Barcodes.DataMatrix
 			if (m_eError != ErrorCodes.Ok)
 				return m_eError;
 			int quiet = QuietZone ? 2 * QuietZoneSize : 0;
-			double inches = ToPixels(lModule, dmIn, xRes) / xRes;
-			width = (m_Modules.GetLength(1) + quiet) * inches * xRes / ToPixels(1, dmOut, xRes);
-			height = (m_Modules.GetLength(0) + quiet) * inches * yRes / ToPixels(1, dmOut, yRes);
+			double inches = ImageFile.ToPixels(lModule, (int)dmIn, xRes, 25.4) / xRes;
+			width = (m_Modules.GetLength(1) + quiet) * inches * xRes / ImageFile.ToPixels(1, (int)dmOut, xRes, 25.4);
+			height = (m_Modules.GetLength(0) + quiet) * inches * yRes / ImageFile.ToPixels(1, (int)dmOut, yRes, 25.4);
 			return ErrorCodes.Ok;
 		}
 
-		private static double ToPixels(double value, Dimensions dm, double res)
-		{
-			switch (dm)
-			{
-				case Dimensions.dmMils: return value * res / 1000;
-				case Dimensions.dmInches: return value * res;
-				case Dimensions.Millimeters: return value * res / 25.4;
-				default: return value;
-			}
-		}
 
-		private static ImageFormat FormatOf(string fileName)
-		{
-			switch (Path.GetExtension(fileName ?? "").ToLowerInvariant())
-			{
-				case ".bmp": return ImageFormat.Bmp;
-				case ".gif": return ImageFormat.Gif;
-				case ".jpg": case ".jpeg": return ImageFormat.Jpeg;
-				case ".png": return ImageFormat.Png;
-				case ".tif": case ".tiff": return ImageFormat.Tiff;
-				default: return null;
-			}
-		}
 
 		private ErrorCodes Render(int width, int height, int res)
 		{
@@ -590,20 +568,6 @@ namespace Barcodes.DataMatrix
 				return Draw(g, new Rectangle(0, 0, width, height));
 		}
 
-		private void Save(Stream stream, ImageFormat fmt)
-		{
-			using (MemoryStream buffer = new MemoryStream())
-			{
-				ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == fmt.Guid);
-				EncoderParameters parameters = new EncoderParameters(1);
-				parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)JPEGQuality);
-				if (codec != null && fmt.Guid == ImageFormat.Jpeg.Guid)
-					m_Bitmap.Save(buffer, codec, parameters);
-				else
-					m_Bitmap.Save(buffer, fmt);
-				buffer.WriteTo(stream);
-			}
-		}
 
 		/// <summary>
 		/// Draws the symbol in area: the largest whole module that fits with the quiet zone,
