@@ -15,11 +15,12 @@ namespace Barcodes.PDF417
       _PDF417 = new Support.Pdf417Writer();
     }
 
+    // Not reusable: the writer keeps the settings of the request it served.
     public bool IsReusable 
     {
       get
       {
-        return true;
+        return false;
       }
     }
 
