@@ -42,6 +42,8 @@ namespace Barcodes.DataMatrix
 		private ErrorCodes m_eError;
 		private bool m_bDataOk, m_bSizeOk;
 		private bool[,] m_Modules;
+		private int m_nEdifactEnd;
+		private string m_sEdifactTail;
 		private Bitmap m_Bitmap;
 
 		public MatrixEncoder()
@@ -146,6 +148,14 @@ namespace Barcodes.DataMatrix
 			else
 			{
 				m_bSizeOk = true;
+				if (m_nEdifactEnd >= 0 && Sizes[size, 6] - m_nEdifactEnd <= 2)
+				{
+					// readers take the last one or two codewords of a symbol as ASCII: the EDIFACT
+					// characters after the last whole group go there, with no unlatch
+					cw.RemoveRange(m_nEdifactEnd, cw.Count - m_nEdifactEnd);
+					foreach (char c in m_sEdifactTail)
+						AsciiChar(c, cw);
+				}
 				Pad(cw, Sizes[size, 6]);
 				m_Modules = Place(size, ErrorCorrection(cw, size));
 				m_eError = ErrorCodes.Ok;
@@ -179,6 +189,7 @@ namespace Barcodes.DataMatrix
 					if (!IsNative(fixedMode, c))
 						return false;
 			int mode = ASCII;
+			m_nEdifactEnd = -1;
 			for (int p = 0, begin = 0; p < data.Length;)
 			{
 				if (mode == ASCII)
@@ -222,6 +233,11 @@ namespace Barcodes.DataMatrix
 					values.Add(31);
 					for (int i = 0; i < values.Count; i += 4)
 					{
+						if (p == data.Length && i + 4 >= values.Count)
+						{
+							m_nEdifactEnd = cw.Count;
+							m_sEdifactTail = data.Substring(p - (values.Count - 1 - i));
+						}
 						int bits = 0;
 						for (int j = 0; j < 4; j++)
 							bits = bits << 6 | (i + j < values.Count ? values[i + j] : 0);
@@ -240,9 +256,10 @@ namespace Barcodes.DataMatrix
 						starts.Add(values.Count);
 						Values(mode, data[p++], values);
 					}
-					while (values.Count % 3 == 1)
+					while (values.Count % 3 == 1 || (mode == X12 && values.Count % 3 == 2))
 					{
-						// the last characters go back to ASCII, after a pad value where a shift stays
+						// the last characters go back to ASCII, after a pad value where a C40 or Text
+						// shift stays (X12 has no pad value)
 						values.RemoveRange(starts[starts.Count - 1], values.Count - starts[starts.Count - 1]);
 						starts.RemoveAt(starts.Count - 1);
 						p--;
