@@ -43,6 +43,9 @@ namespace Barcodes.Tests
         [InlineData(EncodingModes.eANSIX12, "X12*DATA>123\r")]
         [InlineData(EncodingModes.eEDIFACT, "EDIFACT: <ABC>=123")]
         [InlineData(EncodingModes.eBASE256, "Base 256 \u0001\u00ff\u0080")]
+        // end-of-data rules: X12's last two characters in ASCII; EDIFACT's unlatch in the symbol's last two codewords
+        [InlineData(EncodingModes.eANSIX12, "X12 ENDS")]
+        [InlineData(EncodingModes.eAuto, "C\"4F\u00f530 PQz0gpI$ 2NRb,FT4T9E4")]
         public void EncodesEachMode(EncodingModes mode, string data)
         {
             var control = new DataMatrixWebControl { DataToEncode = data, EncodingMode = mode };
