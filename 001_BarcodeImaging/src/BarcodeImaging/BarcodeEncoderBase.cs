@@ -55,8 +55,8 @@ namespace BarcodeImaging
       this.Height = 100;
       this.moduleWidth = 1;
       this.isDrawn = false;
-      // Brushes take the colours at construction time. Changing the colours in Attributes
-      // afterwards does not recolour these brushes unless they are rebuilt.
+      // Brushes take the colours at construction time; Draw rebuilds them from the colours in
+      // Attributes, so they follow later changes.
       this.barBrush = new SolidBrush(this.Attributes.BarColor);
       this.backBrush = new SolidBrush(this.Attributes.BackColor);
       this.textBrush = new SolidBrush(this.Attributes.TextColor);
