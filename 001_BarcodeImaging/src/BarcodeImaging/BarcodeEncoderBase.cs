@@ -94,6 +94,16 @@ namespace BarcodeImaging
       }
     }
 
+    /// <summary>Adds a character's wide/narrow bars and the narrow gap after it; false for none.</summary>
+    protected bool AddCharacter(byte[] bars)
+    {
+      if (bars == null)
+        return false;
+      this.AddFlags(bars, true);
+      this.Add(Value1, false);
+      return true;
+    }
+
     /// <summary>Adds count module widths from table at start, alternating from a bar or a space.</summary>
     protected void AddWidths(byte[] table, int start, int count, bool bar)
     {

@@ -39,27 +39,21 @@ namespace BarcodeImaging
       }
       if (body.Length == 0)
         return this.Invalid();
-      this.AddCharacter(start);
+      this.AddCharacter(Bars(start));
       foreach (char c in body)
       {
-        if (Array.IndexOf(StartStopCharacters, c) >= 0 || !this.AddCharacter(c))
+        if (Array.IndexOf(StartStopCharacters, c) >= 0 || !this.AddCharacter(Bars(c)))
           return this.Invalid();
       }
-      this.AddCharacter(stop);
+      this.AddCharacter(Bars(stop));
       this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
       this.Text = this.Attributes.ShowStartStop ? start + body + stop : body;
       return ErrorCodes.EC_OK;
     }
 
-    /// <summary>Adds the character and the narrow gap after it.</summary>
-    private bool AddCharacter(char c)
+    private static byte[] Bars(char c)
     {
-      CodabarPattern pattern = Array.Find(Patterns, p => p.Character == c);
-      if (pattern == null)
-        return false;
-      this.AddFlags(pattern.Bars, true);
-      this.Add(Value1, false);
-      return true;
+      return Array.Find(Patterns, p => p.Character == c)?.Bars;
     }
 
     private class CodabarPattern

@@ -32,13 +32,13 @@ namespace BarcodeImaging
         if (data.Length >= Value10)
           checks += Check(data + checks, Value9);
       }
-      this.AddCharacter('S');
+      this.AddCharacter(Bars('S'));
       foreach (char c in data + checks)
       {
-        if (!this.AddCharacter(c))
+        if (!this.AddCharacter(Bars(c)))
           return this.Invalid();
       }
-      this.AddCharacter('S');
+      this.AddCharacter(Bars('S'));
       this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
       this.Text = data + (this.Attributes.ShowCheckSum ? checks : "");
       return ErrorCodes.EC_OK;
@@ -53,14 +53,9 @@ namespace BarcodeImaging
       return Patterns[sum % Value11].Character;
     }
 
-    private bool AddCharacter(char c)
+    private static byte[] Bars(char c)
     {
-      Code11Pattern pattern = Array.Find(Patterns, p => p.Character == c);
-      if (pattern == null)
-        return false;
-      this.AddFlags(pattern.Bars, true);
-      this.Add(Value1, false);
-      return true;
+      return Array.Find(Patterns, p => p.Character == c)?.Bars;
     }
 
     private class Code11Pattern

@@ -37,7 +37,7 @@ namespace BarcodeImaging
       if (string.IsNullOrEmpty(symbols))
         return this.Invalid();
       int start = Patterns.Length - 1;
-      this.AddFlags(Patterns[start].Bars, true);
+      this.AddCharacter(Patterns[start].Bars);
       int sum = 0;
       foreach (char c in symbols)
       {
@@ -45,24 +45,19 @@ namespace BarcodeImaging
         if (index < 0 || index == start)
           return this.Invalid();
         sum += index;
-        this.AddCharacter(index);
+        this.AddCharacter(Patterns[index].Bars);
       }
       this.CheckDigit = (byte)(sum % 43);
       if (this.Attributes.AddChecksum)
-        this.AddCharacter(this.CheckDigit);
-      this.AddCharacter(start);
+        this.AddCharacter(Patterns[this.CheckDigit].Bars);
+      this.AddCharacter(Patterns[start].Bars);
+      this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
       this.Text = this.Visible(text);
       if (this.Attributes.AddChecksum && this.Attributes.ShowCheckSum)
         this.Text += Patterns[this.CheckDigit].Character;
       if (this.Attributes.ShowStartStop)
         this.Text = "*" + this.Text + "*";
       return ErrorCodes.EC_OK;
-    }
-
-    private void AddCharacter(int index)
-    {
-      this.Add(Value1, false);
-      this.AddFlags(Patterns[index].Bars, true);
     }
 
     internal class Code39Pattern
