@@ -150,12 +150,18 @@ namespace BarcodeImaging
       return (int)(Math.Abs(width) * module + 0.5);
     }
 
-    internal double Modules()
+    /// <summary>The symbol's width in modules, quiet zones left out.</summary>
+    internal double SymbolModules()
     {
-      double modules = this.Attributes.ShowBarcodeMargin ? Factor2 * this.QuietZone : 0;
+      double modules = 0;
       foreach (double width in this.ModuleBuffer)
         modules += Math.Abs(width);
       return modules;
+    }
+
+    internal double Modules()
+    {
+      return (this.Attributes.ShowBarcodeMargin ? Factor2 * this.QuietZone : 0) + this.SymbolModules();
     }
 
     /// <summary>The width in pixels at the given module size, quiet zones and margin included.</summary>

@@ -146,7 +146,7 @@ namespace BarcodeImaging
         /// </summary>
         private void AddSupplement(string addOn)
         {
-            int start = this.SymbolModules() + Value9;
+            int start = (int)this.SymbolModules() + Value9;
             this.AddGuard(new byte[] { 9 }, false);
             this.AddGuard(new byte[] { 1, 1, 2 }, true);
             int check = 0;
@@ -160,15 +160,7 @@ namespace BarcodeImaging
                     : BarcodeTables.ModulePattern[check % Value10 * Value6 + i + 1] == Value1;
                 this.AddDigits(addOn, i, 1, odd ? null : "G");
             }
-            this.Group(addOn, start, this.SymbolModules());
-        }
-
-        private int SymbolModules()
-        {
-            double modules = 0;
-            foreach (double width in this.ModuleBuffer)
-                modules += System.Math.Abs(width);
-            return (int)modules;
+            this.Group(addOn, start, (int)this.SymbolModules());
         }
 
         /// <summary>Guard bars reach into the text band below unless HideUPCANGuardBars.</summary>
@@ -205,7 +197,7 @@ namespace BarcodeImaging
                 if (lead && position == TextAlignment.TxtEAN2)
                     modules = new Point(this.groups[1].Value.X, this.groups[1].Value.X + Value7);
                 else if (lead && position == TextAlignment.TxtEAN3)
-                    modules = new Point(0, this.SymbolModules());
+                    modules = new Point(0, (int)this.SymbolModules());
                 RectangleF area = new RectangleF(this.drawArea.X + modules.X * this.moduleWidth, band.Y,
                     (modules.Y - modules.X) * this.moduleWidth, band.Height);
                 if (lead && position == TextAlignment.TxtEAN1)
