@@ -29,10 +29,14 @@ namespace Barcodes.Tests
         }
 
         [Fact]
-        public void ControlAddressCarriesItsSettings()
+        public void HandlerAtTheControlsAddressDrawsTheControlsImage()
         {
-            var control = new DataMatrixWebControl { DataToEncode = "A+B&C", QuietZone = true, AlignH = HorizontalAlignment.hLeft, Width = 200, Height = 200 };
-            Assert.StartsWith("DataMatrixGeneratorHandler.ashx?data=A%2bB%26C&fmt=0&cmode=0&angle=0&quiet=1&alignh=0&alignv=1&bcolor=FFFFFF&fcolor=000000&qjpeg=100&img=", Src(control));
+            var control = new DataMatrixWebControl { DataToEncode = "A+B&C EDI", PreferredFormat = PreferredFormats.Size16x36, EncodingMode = EncodingModes.eEDIFACT, QuietZone = true, ImgFormat = "gif", Width = 240, Height = 120 };
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.Ok, control.WriteToBinaryStream(stream, 240, 120, ImageFormat.Gif));
+            var request = Request.Run(new DataMatrixGeneratorHandler(), Src(control));
+            Assert.Equal(stream.ToArray(), request.Body.ToArray());
+            Assert.Equal(new Size(240, 120), request.Image.Size);
         }
 
         [Theory]

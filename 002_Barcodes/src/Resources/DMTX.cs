@@ -199,9 +199,12 @@ namespace Barcodes.Resources
         internal static String ReadImageUrlBase() { return "DataMatrixGeneratorHandler.ashx?"; }
         internal static String ReadImageUrlFormat()
         {
-            return "data={0}&fmt={1}&cmode={2}&angle={3}&quiet={4}&alignh={5}&alignv={6}&bcolor={7}{8}{9}"
-                + "&fcolor={10}{11}{12}&qjpeg={13}&img={14}&w={15}&h={16}";
+            // data, size, mode, width and height under the names the handler reads them by
+            return UrlName(ReadText27()) + "={0}&" + UrlName(ReadText28()) + "={1}&" + UrlName(ReadText29())
+                + "={2}&angle={3}&quiet={4}&alignh={5}&alignv={6}&bcolor={7}{8}{9}&fcolor={10}{11}{12}&qjpeg={13}&img={14}&"
+                + UrlName(ReadText25()) + "={15}&" + UrlName(ReadText26()) + "={16}";
         }
+        private static String UrlName(String name) { return System.Web.HttpUtility.UrlEncode(name); }
         internal static String ReadAboutText() { return System.Reflection.Assembly.GetExecutingAssembly().FullName; }
     }
 }
