@@ -42,7 +42,7 @@ namespace Barcodes
 
 		/// <summary>
 		/// Writes bitmap to stream in fmt, JPEG at quality. BMP, PNG and JPEG files carry the
-		/// bitmap's resolution, which libgdiplus leaves out.
+		/// bitmap's resolution where it has one, which libgdiplus leaves out.
 		/// </summary>
 		internal static void Save(Bitmap bitmap, Stream stream, ImageFormat fmt, int quality)
 		{
@@ -58,19 +58,19 @@ namespace Barcodes
 				byte[] data = buffer.ToArray();
 				int dpi = (int)Math.Round(bitmap.HorizontalResolution);
 				int ppm = (int)Math.Round(bitmap.HorizontalResolution / 0.0254);
-				if (fmt.Guid == ImageFormat.Bmp.Guid)
+				if (dpi > 0 && fmt.Guid == ImageFormat.Bmp.Guid)
 				{
 					BitConverter.GetBytes(ppm).CopyTo(data, 38);
 					BitConverter.GetBytes(ppm).CopyTo(data, 42);
 				}
-				else if (fmt.Guid == ImageFormat.Jpeg.Guid && data.Length > 18 && data[6] == 'J' && data[9] == 'F')
+				else if (dpi > 0 && fmt.Guid == ImageFormat.Jpeg.Guid && data.Length > 18 && data[6] == 'J' && data[9] == 'F')
 				{
 					// JFIF density in dots per inch
 					data[13] = 1;
 					data[14] = data[16] = (byte)(dpi >> 8);
 					data[15] = data[17] = (byte)dpi;
 				}
-				else if (fmt.Guid == ImageFormat.Png.Guid)
+				else if (dpi > 0 && fmt.Guid == ImageFormat.Png.Guid)
 				{
 					// a pHYs chunk, in pixels per metre, after the IHDR chunk
 					byte[] chunk = new byte[21];

@@ -157,6 +157,15 @@ namespace Barcodes.Tests
                 image.RotateFlip(RotateFlipType.Rotate270FlipNone);
                 Assert.Equal("Saved PDF417", Read(image, BarcodeFormat.PDF_417));
             }
+            // sizes in units round to whole pixels: 4.1 x 100 is 409.99... in floating point
+            Assert.Equal(ErrorCodes.EC_OK, control.SaveToImageFile(4.1, 2.3, file, 100, Dimensions.dmInches));
+            using (var image = new Bitmap(file))
+                Assert.Equal(new Size(410, 230), image.Size);
+            // a streamed image has no resolution: its JPEG carries no density of 0
+            var stream = new MemoryStream();
+            Assert.Equal(ErrorCodes.EC_OK, control.WriteToBinaryStream(stream, 400, 200, ImageFormat.Jpeg));
+            byte[] jpeg = stream.ToArray();
+            Assert.NotEqual(0, jpeg[14] << 8 | jpeg[15]);
             control.Orientation = Orientations.Degrees0;
             control.Transparent = true;
             for (int hdc = 0; hdc < 2; hdc++)

@@ -110,7 +110,7 @@ namespace Barcodes
 					ImageFormat fmt = ImageFile.FormatOf(sFileName);
 					if (fmt == null || lRes <= 0)
 						return ErrorCodes.EC_INVALIDARG;
-					ErrorCodes result = Render((int)ImageFile.ToPixels(cx, (int)dm, lRes, MM_PER_INCH), (int)ImageFile.ToPixels(cy, (int)dm, lRes, MM_PER_INCH), lRes);
+					ErrorCodes result = Render((int)Math.Round(ImageFile.ToPixels(cx, (int)dm, lRes, MM_PER_INCH)), (int)Math.Round(ImageFile.ToPixels(cy, (int)dm, lRes, MM_PER_INCH)), lRes);
 					if (result == ErrorCodes.EC_OK)
 						using (FileStream file = File.Create(sFileName))
 							ImageFile.Save(mcLocalBitmap, file, fmt, m_nJPEGQuality);
@@ -127,8 +127,8 @@ namespace Barcodes
 				{
 					if (gr == null)
 						return ErrorCodes.EC_INVALIDARG;
-					return Draw(gr, new Rectangle((int)ImageFile.ToPixels(x, (int)dm, gr.DpiX, MM_PER_INCH), (int)ImageFile.ToPixels(y, (int)dm, gr.DpiY, MM_PER_INCH),
-						(int)ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MM_PER_INCH), (int)ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MM_PER_INCH)), miQRO);
+					return Draw(gr, new Rectangle((int)Math.Round(ImageFile.ToPixels(x, (int)dm, gr.DpiX, MM_PER_INCH)), (int)Math.Round(ImageFile.ToPixels(y, (int)dm, gr.DpiY, MM_PER_INCH)),
+						(int)Math.Round(ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MM_PER_INCH)), (int)Math.Round(ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MM_PER_INCH))), miQRO);
 				}
 
 				/// <summary>The symbol's size, quiet zone included, for a module width of xDim in dmIn.</summary>

@@ -85,7 +85,7 @@ namespace BarcodeImaging
       ImageFormat fmt = Barcodes.ImageFile.FormatOf(sFileName);
       if (fmt == null || lRes <= 0)
         return ErrorCodes.EC_INVALIDARG;
-      ErrorCodes result = this.Render((int)Barcodes.ImageFile.ToPixels(cx, (int)dm, lRes, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(cy, (int)dm, lRes, MillimetersPerInch), lRes);
+      ErrorCodes result = this.Render((int)Math.Round(Barcodes.ImageFile.ToPixels(cx, (int)dm, lRes, MillimetersPerInch)), (int)Math.Round(Barcodes.ImageFile.ToPixels(cy, (int)dm, lRes, MillimetersPerInch)), lRes);
       if (result == ErrorCodes.EC_OK)
         using (FileStream file = File.Create(sFileName))
           Barcodes.ImageFile.Save(this.bitmap, file, fmt, this.Options.JPEGQuality);
@@ -102,8 +102,8 @@ namespace BarcodeImaging
     {
       if (gr == null)
         return ErrorCodes.EC_INVALIDARG;
-      RectangleF area = new RectangleF((int)Barcodes.ImageFile.ToPixels(x, (int)dm, gr.DpiX, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(y, (int)dm, gr.DpiY, MillimetersPerInch),
-        (int)Barcodes.ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MillimetersPerInch), (int)Barcodes.ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MillimetersPerInch));
+      RectangleF area = new RectangleF((int)Math.Round(Barcodes.ImageFile.ToPixels(x, (int)dm, gr.DpiX, MillimetersPerInch)), (int)Math.Round(Barcodes.ImageFile.ToPixels(y, (int)dm, gr.DpiY, MillimetersPerInch)),
+        (int)Math.Round(Barcodes.ImageFile.ToPixels(cx, (int)dm, gr.DpiX, MillimetersPerInch)), (int)Math.Round(Barcodes.ImageFile.ToPixels(cy, (int)dm, gr.DpiY, MillimetersPerInch)));
       if (area.Width <= 0 || area.Height <= 0)
         return ErrorCodes.EC_INVALIDSIZE;
       return this.encoder.Draw(gr, area);

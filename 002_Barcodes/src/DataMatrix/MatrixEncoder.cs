@@ -536,7 +536,7 @@ namespace Barcodes.DataMatrix
 			ImageFormat fmt = ImageFile.FormatOf(sFileName);
 			if (fmt == null || lRes <= 0)
 				return ErrorCodes.EC_INVALIDARG;
-			ErrorCodes result = Render((int)ImageFile.ToPixels(cx, (int)dm, lRes, 25.4), (int)ImageFile.ToPixels(cy, (int)dm, lRes, 25.4), lRes);
+			ErrorCodes result = Render((int)Math.Round(ImageFile.ToPixels(cx, (int)dm, lRes, 25.4)), (int)Math.Round(ImageFile.ToPixels(cy, (int)dm, lRes, 25.4)), lRes);
 			if (result == ErrorCodes.Ok)
 				using (FileStream file = File.Create(sFileName))
 					ImageFile.Save(m_Bitmap, file, fmt, JPEGQuality);
@@ -553,8 +553,8 @@ namespace Barcodes.DataMatrix
 		{
 			if (gr == null)
 				return ErrorCodes.EC_INVALIDARG;
-			return Draw(gr, new Rectangle((int)ImageFile.ToPixels(x, (int)dm, gr.DpiX, 25.4), (int)ImageFile.ToPixels(y, (int)dm, gr.DpiY, 25.4),
-				(int)ImageFile.ToPixels(cx, (int)dm, gr.DpiX, 25.4), (int)ImageFile.ToPixels(cy, (int)dm, gr.DpiY, 25.4)));
+			return Draw(gr, new Rectangle((int)Math.Round(ImageFile.ToPixels(x, (int)dm, gr.DpiX, 25.4)), (int)Math.Round(ImageFile.ToPixels(y, (int)dm, gr.DpiY, 25.4)),
+				(int)Math.Round(ImageFile.ToPixels(cx, (int)dm, gr.DpiX, 25.4)), (int)Math.Round(ImageFile.ToPixels(cy, (int)dm, gr.DpiY, 25.4))));
 		}
 
 		/// <summary>The symbol's size, quiet zone included, for a module of lModule in dmIn.</summary>
