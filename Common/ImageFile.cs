@@ -12,6 +12,13 @@ namespace Barcodes
 	internal static class ImageFile
 	{
 		/// <summary>
+		/// The longest side, in pixels, of a picture that a generator handler draws for a request;
+		/// a larger one is refused, so that no request can claim unbounded memory (4096 × 4096
+		/// pixels take 64 MB).
+		/// </summary>
+		internal const int MaxPictureSide = 4096;
+
+		/// <summary>
 		/// A size in unit (mils, inches, millimetres or pixels, in the order of each part's
 		/// Dimensions) as pixels at res dots per inch.
 		/// </summary>

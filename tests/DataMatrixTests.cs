@@ -26,10 +26,11 @@ namespace Barcodes.Tests
             var request = Request.Run(new DataMatrixGeneratorHandler(), "DataMatrixGeneratorHandler.ashx?angle=90&quiet=1&bcolor=FFFFFF&fcolor=000080");
             Assert.Equal("image/gif", request.ContentType);
             Assert.Equal(new DataMatrixWebControl().DataToEncode, Read(request.Image, BarcodeFormat.DATA_MATRIX));
+            Assert.False(new DataMatrixGeneratorHandler().IsReusable);
         }
 
         [Fact]
-        public void HandlerAtTheControlsAddressDrawsTheControlsImage()
+        public void HandlerAtTheControlsAddressDrawsTheControlsImageAndRefusesOneTooLarge()
         {
             var control = new DataMatrixWebControl { DataToEncode = "A+B&C EDI", PreferredFormat = PreferredFormats.Size16x36, EncodingMode = EncodingModes.eEDIFACT, QuietZone = true, ImgFormat = "gif", Width = 240, Height = 120 };
             var stream = new MemoryStream();
@@ -37,6 +38,8 @@ namespace Barcodes.Tests
             var request = Request.Run(new DataMatrixGeneratorHandler(), Src(control));
             Assert.Equal(stream.ToArray(), request.Body.ToArray());
             Assert.Equal(new Size(240, 120), request.Image.Size);
+            control.Width = 5000;
+            Assert.Throws<ApplicationException>(() => Request.Run(new DataMatrixGeneratorHandler(), Src(control)));
         }
 
         [Theory]

@@ -42,12 +42,14 @@ namespace Barcodes.Tests
             Assert.Equal(ImageFormat.Gif.Guid, request.Image.RawFormat.Guid);
             Assert.Equal("Jpeg 42", Handler("value=Jpeg%2042&type=7&output=jpg&pictureWidth=300&pictureHeight=100", BarcodeFormat.CODE_128, out request));
             Assert.Equal("image/jpeg", request.ContentType);
+            Assert.False(new BarcodeGeneratorHandler().IsReusable);
         }
 
         [Fact]
-        public void HandlerThrowsOnDataTheTypeCannotEncode()
+        public void HandlerThrowsOnDataTheTypeCannotEncodeAndPicturesTooLarge()
         {
             Assert.Throws<ApplicationException>(() => Request.Run(new BarcodeGeneratorHandler(), "x.ashx?value=abc&type=2&pictureWidth=300&pictureHeight=100"));
+            Assert.Throws<ApplicationException>(() => Request.Run(new BarcodeGeneratorHandler(), "x.ashx?value=HELLO&type=2&pictureWidth=5000&pictureHeight=100"));
         }
 
         [Fact]

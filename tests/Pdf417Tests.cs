@@ -24,6 +24,7 @@ namespace Barcodes.Tests
             var request = Request.Run(new PDF417GeneratorHandler(), "PDF417GeneratorHandler.ashx?data=Hello%20PDF417&w=400&h=200");
             Assert.Equal("image/gif", request.ContentType);
             Assert.Equal("Hello PDF417", Read(request.Image, BarcodeFormat.PDF_417));
+            Assert.False(new PDF417GeneratorHandler().IsReusable);
         }
 
         [Theory]
@@ -126,7 +127,7 @@ namespace Barcodes.Tests
         }
 
         [Fact]
-        public void ReportsDataTheModeCannotHoldAndPicturesTooSmall()
+        public void ReportsDataTheModeCannotHoldAndPicturesTooSmallOrTooLarge()
         {
             var control = new PDF417WebControl { DataToEncode = "12a4", CompactionMode = CompactionModes.cmNumeric };
             var stream = new MemoryStream();
@@ -140,6 +141,7 @@ namespace Barcodes.Tests
             control.DataToEncode = "small";
             Assert.Equal(ErrorCodes.EC_INVALIDARG, control.WriteToBinaryStream(stream, 40, 20, ImageFormat.Png));
             Assert.Throws<ApplicationException>(() => Request.Run(new PDF417GeneratorHandler(), "x.ashx?data=abc&cmode=2&w=400&h=200"));
+            Assert.Throws<ApplicationException>(() => Request.Run(new PDF417GeneratorHandler(), "x.ashx?data=abc&w=400&h=5000"));
         }
 
         [Fact]

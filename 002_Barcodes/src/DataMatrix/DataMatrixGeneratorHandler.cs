@@ -39,6 +39,9 @@ namespace Barcodes.DataMatrix
                 context.Request.Params.Get(StringResources.ReadText26()) != StringResources.ReadText07())
 				height = Convert.ToInt32(context.Request.Params.Get(StringResources.ReadText26()));
 
+			if (width > ImageFile.MaxPictureSide || height > ImageFile.MaxPictureSide)
+				throw new ApplicationException(StringResources.ReadEncodeErrorMessage());
+
 			if ( 
 				context.Request.Params.Get(StringResources.ReadText27()) != null &&
 				context.Request.Params.Get(StringResources.ReadText27()) != StringResources.ReadText07())

@@ -61,6 +61,10 @@ namespace Barcodes.PDF417
       {
         h = Convert.ToInt32(_Request.Params.Get("h"));
       }
+      if (w > ImageFile.MaxPictureSide || h > ImageFile.MaxPictureSide)
+      {
+        throw new ApplicationException("Error WriteToBinaryStream");
+      }
       if (_Request.Params.Get("data")!=null && _Request.Params.Get("data")!="")
       {
 				_PDF417.jy = _Request.Params.Get("data");

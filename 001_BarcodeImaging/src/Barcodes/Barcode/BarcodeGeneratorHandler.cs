@@ -90,6 +90,9 @@ namespace Barcodes.Barcode
             if (context.Request.Params.Get("pictureHeight") != null && context.Request.Params.Get("pictureHeight") != string.Empty)
                 pictureHeight = Convert.ToInt32(context.Request.Params.Get("pictureHeight"));
 
+            if (pictureWidth > ImageFile.MaxPictureSide || pictureHeight > ImageFile.MaxPictureSide)
+                throw new System.ApplicationException("Cannot generate barcode image.");
+
             if (context.Request.Params.Get("value") != null && context.Request.Params.Get("value") != string.Empty)
                 this.ex.Options.Data = context.Request.Params.Get("value");
 
