@@ -1251,9 +1251,9 @@ namespace Barcodes.PDF417
 			// Booleans are sent as 1 or 0 rather than True or False.
 			args[5] = (m_oPdf417.m_bCompactPDF==true)?1:0;
 			args[6] = (m_oPdf417.m_bQuietZone==true)?1:0;
-			// The ratio is rounded to two decimals and scaled by 100 to send an integer, so 2.345
+			// The ratio is scaled by 100 and rounded to send an integer, so 2.3 becomes 230, 2.345
 			// becomes 235 and detail past the second decimal is lost.
-			args[7] = Convert.ToString((int)(Math.Round(m_oPdf417.m_dY2XRatio,2)*100));
+			args[7] = Convert.ToString((int)Math.Round(m_oPdf417.m_dY2XRatio*100));
 			args[8] = (int)m_oPdf417.m_eOrientation;
 			args[9] = GetHex(m_oPdf417.m_oBackColor.R);
 			args[10] = GetHex(m_oPdf417.m_oBackColor.G);

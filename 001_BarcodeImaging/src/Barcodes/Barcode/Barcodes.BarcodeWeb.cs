@@ -936,7 +936,7 @@ namespace Barcodes.Barcode
 				((_BarcodeService.Options.bNonPrintingToTxt) ? 1 : 0),
 				_BarcodeService.Options.nJPEGImageQuality,
 				_BarcodeService.Options.nBarWidthReturn,
-				System.Convert.ToString((int)(System.Math.Round(_BarcodeService.Options.dWR,2)*100)),
+				System.Convert.ToString((int)System.Math.Round(_BarcodeService.Options.dWR*100)),
 				fontString,
 				this._ImgFormat ,
 				this.Width.Value,
