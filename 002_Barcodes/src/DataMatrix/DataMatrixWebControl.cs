@@ -162,8 +162,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.DataToEncode != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnDataToEncodeChanged();
 					m_Matrix.DataToEncode = value;
+					OnDataToEncodeChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -179,8 +179,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.PreferredFormat != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnPreferredFormatChanged();
 					m_Matrix.PreferredFormat = value;
+					OnPreferredFormatChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -196,8 +196,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.EncodingMode != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnEncodingModeChanged();
 					m_Matrix.EncodingMode = value;
+					OnEncodingModeChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -212,8 +212,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.Orientation != value)
 				{
-					OnOrientationChanged();
 					m_Matrix.Orientation = value;
+					OnOrientationChanged();
 				}
 			}
 		}
@@ -226,8 +226,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.Transparent != value)
 				{
-					OnTransparentChanged();
 					m_Matrix.Transparent = value;
+					OnTransparentChanged();
 				}
 			}
 		}
@@ -240,8 +240,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.QuietZone != value)
 				{
-					OnQuietZoneChanged();
 					m_Matrix.QuietZone = value;
+					OnQuietZoneChanged();
 				}
 			}
 		}
@@ -254,8 +254,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.AlignH != value)
 				{
-					OnAlignHChanged();
 					m_Matrix.AlignH = value;
+					OnAlignHChanged();
 				}
 			}
 		}
@@ -268,8 +268,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.AlignV != value)
 				{
-					OnAlignVChanged();
 					m_Matrix.AlignV = value;
+					OnAlignVChanged();
 				}
 			}
 		}
@@ -283,8 +283,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.StructuredAppend != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnStructuredAppendChanged();
 					m_Matrix.StructuredAppend = value;
+					OnStructuredAppendChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -300,8 +300,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.StructuredAppendPos != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnStructuredAppendPosChanged();
 					m_Matrix.StructuredAppendPos = value;
+					OnStructuredAppendPosChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -317,8 +317,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.StructuredAppendTotal != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnStructuredAppendTotalChanged();
 					m_Matrix.StructuredAppendTotal = value;
+					OnStructuredAppendTotalChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -334,8 +334,8 @@ namespace Barcodes.DataMatrix
 				if (m_Matrix.StucturedAppendID != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					OnStructuredAppendIDChanged();
 					m_Matrix.StucturedAppendID = value;
+					OnStructuredAppendIDChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();
 				}
@@ -350,8 +350,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.QuietZoneSize != value)
 				{
-					OnQuietZoneSizeChanged();
 					m_Matrix.QuietZoneSize = value;
+					OnQuietZoneSizeChanged();
 				}
 			}
 		}
@@ -413,8 +413,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.FreezeEncode != value)
 				{
-					OnFreezeEncodeChanged();
 					m_Matrix.FreezeEncode = value;
+					OnFreezeEncodeChanged();
 				}
 			}
 		}
@@ -428,8 +428,8 @@ namespace Barcodes.DataMatrix
 			{
 				if (m_Matrix.JPEGQuality != value)
 				{
-					OnJPEGQualityChanged();
 					m_Matrix.JPEGQuality = value;
+					OnJPEGQualityChanged();
 				}
 			}
 		}

@@ -549,11 +549,11 @@ namespace Barcodes.PDF417
 			set
 			{
 				// Each setter raises its change event only when the value differs, and raises it
-				// before storing the new value, so handlers see the old value through the getter.
+				// after storing the new value, so handlers see the new value through the getter.
 				if(m_oPdf417.m_sDataToEncode != value)
 				{
-					OnDataToEncodeChanged();
 					m_oPdf417.m_sDataToEncode = value;
+					OnDataToEncodeChanged();
 				}
 			}
 		}
@@ -574,8 +574,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_eCompactionMode != value)
 				{
-					OnCompactionModeChanged();
 					m_oPdf417.m_eCompactionMode = value;
+					OnCompactionModeChanged();
 				}
 			}
 		}
@@ -596,8 +596,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_eErrorCorrectionLevel != value)
 				{
-					OnErrorCorrectionLevelChanged();
 					m_oPdf417.m_eErrorCorrectionLevel = value;
+					OnErrorCorrectionLevelChanged();
 				}
 			}
 		}
@@ -618,8 +618,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nDataColumns != value)
 				{
-					OnDataColumnsChanged();
 					m_oPdf417.m_nDataColumns = value;
+					OnDataColumnsChanged();
 				}
 			}
 		}
@@ -640,8 +640,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nDataRows != value)
 				{
-					OnDataRowsChanged();
 					m_oPdf417.m_nDataRows = value;
+					OnDataRowsChanged();
 				}
 			}
 		}
@@ -662,8 +662,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_bCompactPDF != value)
 				{
-					OnCompactPDFChanged();
 					m_oPdf417.m_bCompactPDF = value;
+					OnCompactPDFChanged();
 				}
 			}
 		}
@@ -684,8 +684,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_bQuietZone != value)
 				{
-					OnQuietZoneChanged();
 					m_oPdf417.m_bQuietZone = value;
+					OnQuietZoneChanged();
 				}
 			}
 		}
@@ -706,8 +706,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_dY2XRatio != value)
 				{
-					OnY2XRatioChanged();
 					m_oPdf417.m_dY2XRatio = value;
+					OnY2XRatioChanged();
 				}
 			}              
 		}
@@ -728,8 +728,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_eOrientation != value)
 				{
-					OnOrientationChanged();
 					m_oPdf417.m_eOrientation = value;
+					OnOrientationChanged();
 				}
 			}
 		}
@@ -750,8 +750,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_bTransparent != value)
 				{
-					OnTransparentChanged();
 					m_oPdf417.m_bTransparent = value;
+					OnTransparentChanged();
 				}
 			}
 		}
@@ -819,8 +819,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_eAlignH != value)
 				{
-					OnAlignHChanged();
 					m_oPdf417.m_eAlignH = value;
+					OnAlignHChanged();
 				}
 			}
 		}
@@ -841,8 +841,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_eAlignV != value)
 				{
-					OnAlignVChanged();
 					m_oPdf417.m_eAlignV = value;
+					OnAlignVChanged();
 				}
 			}
 		}
@@ -862,8 +862,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_bMacroPDF != value)
 				{
-					OnMacroPDFChanged();
 					m_oPdf417.m_bMacroPDF = value;
+					OnMacroPDFChanged();
 				}
 			}
 		}
@@ -884,8 +884,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nMacroPDFSegmentCount != value)
 				{
-					OnMacroPDFSegmentCountChanged();
 					m_oPdf417.m_nMacroPDFSegmentCount = value;
+					OnMacroPDFSegmentCountChanged();
 				}
 			}
 		}
@@ -906,8 +906,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nMacroPDFSegmentIdx != value)
 				{
-					OnMacroPDFSegmentIdxChanged();
 					m_oPdf417.m_nMacroPDFSegmentIdx = value;
+					OnMacroPDFSegmentIdxChanged();
 				}
 			}
 		}
@@ -928,8 +928,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_sMacroPDFFileID != value)
 				{
-					OnMacroPDFFileIDChanged();
 					m_oPdf417.m_sMacroPDFFileID = value;
+					OnMacroPDFFileIDChanged();
 				}
 			}
 		}
@@ -950,8 +950,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_sMacroPDFFileName != value)
 				{
-					OnMacroPDFFileNameChanged();
 					m_oPdf417.m_sMacroPDFFileName = value;
+					OnMacroPDFFileNameChanged();
 				}
 			}
 		}
@@ -972,8 +972,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_sMacroPDFTimeStamp != value)
 				{
-					OnMacroPDFTimeStampChanged();
 					m_oPdf417.m_sMacroPDFTimeStamp = value;
+					OnMacroPDFTimeStampChanged();
 				}
 			}
 		}
@@ -994,8 +994,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_sMacroPDFSender != value)
 				{
-					OnMacroPDFSenderChanged();
 					m_oPdf417.m_sMacroPDFSender = value;
+					OnMacroPDFSenderChanged();
 				}
 			}
 		}
@@ -1016,8 +1016,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_sMacroPDFAddressee != value)
 				{
-					OnMacroPDFAddresseeChanged();
 					m_oPdf417.m_sMacroPDFAddressee = value;
+					OnMacroPDFAddresseeChanged();
 				}
 			}
 		}
@@ -1038,8 +1038,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nMacroPDFFileSize != value)
 				{
-					OnMacroPDFFileSizeChanged();
 					m_oPdf417.m_nMacroPDFFileSize = value;
+					OnMacroPDFFileSizeChanged();
 				}
 			}
 		}
@@ -1060,8 +1060,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nMacroPDFChecksum != value)
 				{
-					OnMacroPDFChecksumChanged();
 					m_oPdf417.m_nMacroPDFChecksum = value;
+					OnMacroPDFChecksumChanged();
 				}
 			}
 		}
@@ -1082,8 +1082,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_nJPEGQuality != value)
 				{
-					OnJPEGQualityChanged();
 					m_oPdf417.m_nJPEGQuality = value;
+					OnJPEGQualityChanged();
 				}
 			}
 		}
@@ -1104,8 +1104,8 @@ namespace Barcodes.PDF417
 			{
 				if(m_oPdf417.m_bFreezeEncode != value)
 				{
-					OnFreezeEncodeChanged();
 					m_oPdf417.m_bFreezeEncode = value;
+					OnFreezeEncodeChanged();
 				}
 			}
 		}

@@ -280,11 +280,10 @@ namespace Barcodes.Barcode
 				// unchanged, so assigning the same value again raises no change event.
 				if (_BarcodeService.Options.strBarText != value)
 				{
-					// The change event fires before the new value is stored, so handlers that read
-					// the property still see the old value; keep this order only if handlers
-					// depend on it.
-					OnBarTextChanged();
+					// The change event fires after the new value is stored, so handlers that read
+					// the property see the new value.
 					_BarcodeService.Options.strBarText = value;
+					OnBarTextChanged();
 				}
 			}
 		}
@@ -302,11 +301,11 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nBarType != value)
 				{
-					OnBarTypeChanged();
 					// Unlike the other options, the type is set through the renderer's BarType
 					// property rather than written straight into Options, so the renderer can
 					// react to the new symbology.
 					this._BarcodeService.BarType = value;
+					OnBarTypeChanged();
 				}
 			}
 		}
@@ -323,8 +322,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nRotate != value)
 				{
-					OnOrientationChanged();
 					_BarcodeService.Options.nRotate = value;
+					OnOrientationChanged();
 				}
 			}
 		}
@@ -341,8 +340,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nBarAlign != value)
 				{
-					OnBarAlignChanged();
 					_BarcodeService.Options.nBarAlign = value;
+					OnBarAlignChanged();
 				}
 			}
 		}
@@ -359,8 +358,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bCalcCheck != value)
 				{
-					OnCalcCheckChanged();
 					_BarcodeService.Options.bCalcCheck = value;
+					OnCalcCheckChanged();
 				}
 			}
 		}
@@ -377,8 +376,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nCode128CharSet != value)
 				{
-					OnCode128CharSetChanged();
 					_BarcodeService.Options.nCode128CharSet = value;
+					OnCode128CharSetChanged();
 				}
 			}
 		}
@@ -433,8 +432,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.colText != value)
 				{
-					OnTextColorChanged();
 					_BarcodeService.Options.colText = value;
+					OnTextColorChanged();
 				}
 			}
 		}
@@ -454,8 +453,8 @@ namespace Barcodes.Barcode
 				// still counts as a change and raises FontChanged.
 				if (_BarcodeService.Options.fntText != value)
 				{
-					OnFontChanged();
 					_BarcodeService.Options.fntText = value;
+					OnFontChanged();
 				}
 			}
 		}
@@ -472,8 +471,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bTransparent != value)
 				{
-					OnTransparentChanged();
 					_BarcodeService.Options.bTransparent = value;
+					OnTransparentChanged();
 				}
 			}
 		}
@@ -490,8 +489,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nTextAlign != value)
 				{
-					OnTextAlignChanged();
 					_BarcodeService.Options.nTextAlign = value;
+					OnTextAlignChanged();
 				}
 			}
 		}
@@ -508,8 +507,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bShowCheck != value)
 				{
-					OnShowCheckChanged();
 					_BarcodeService.Options.bShowCheck = value;
+					OnShowCheckChanged();
 				}
 			}
 		}
@@ -526,8 +525,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bShowGuard != value)
 				{
-					OnShowGuardChanged();
 					_BarcodeService.Options.bShowGuard = value;
+					OnShowGuardChanged();
 				}
 			}
 		}
@@ -544,8 +543,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bShowStSt != value)
 				{
-					OnShowStStChanged();
 					_BarcodeService.Options.bShowStSt = value;
+					OnShowStStChanged();
 				}
 			}
 		}
@@ -562,8 +561,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bShowText != value)
 				{
-					OnShowTextChanged();
 					_BarcodeService.Options.bShowText = value;
+					OnShowTextChanged();
 				}
 			}
 		}
@@ -580,8 +579,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bTextBottomTop != value)
 				{
-					OnTextBottomTopChanged();
 					_BarcodeService.Options.bTextBottomTop = value;
+					OnTextBottomTopChanged();
 				}
 			}
 		}
@@ -598,8 +597,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bTxtFullIndents != value)
 				{
-					OnTxtFullIndentsChanged();
 					_BarcodeService.Options.bTxtFullIndents = value;
+					OnTxtFullIndentsChanged();
 				}
 			}
 		}
@@ -616,8 +615,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bShowQuietZone != value)
 				{
-					OnShowQuietZoneChanged();
 					_BarcodeService.Options.bShowQuietZone = value;
+					OnShowQuietZoneChanged();
 				}
 			}
 		}
@@ -634,8 +633,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.bNonPrintingToTxt != value)
 				{
-					OnNonPrintingToTxtChanged();
 					_BarcodeService.Options.bNonPrintingToTxt = value;
+					OnNonPrintingToTxtChanged();
 				}
 			}
 		}
@@ -652,8 +651,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nJPEGImageQuality != value)
 				{
-					OnJPEGQualityChanged();
 					_BarcodeService.Options.nJPEGImageQuality = value;
+					OnJPEGQualityChanged();
 				}
 			}
 		}
@@ -691,8 +690,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.nBarWidthReturn != value)
 				{
-					OnBarWidthReductionChanged();
 					_BarcodeService.Options.nBarWidthReturn = value;
+					OnBarWidthReductionChanged();
 				}
 			}
 		}
@@ -709,8 +708,8 @@ namespace Barcodes.Barcode
 			{
 				if (_BarcodeService.Options.dWR != value)
 				{
-					OnWide2NarrowRatioChanged();
 					_BarcodeService.Options.dWR = value;
+					OnWide2NarrowRatioChanged();
 				}
 			}
 		}
