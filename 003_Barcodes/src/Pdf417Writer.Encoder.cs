@@ -32,7 +32,7 @@ namespace Barcodes
 				internal int m_nMacroPDFFileSize = -1;
 				internal int m_nMacroPDFChecksum = -1;
 
-				#region The settings under the control's and the handler's names
+				#region Settings
 				internal bool m_bFreezeEncode
 				{
 					get { return mbFreezeEncode; }
@@ -43,36 +43,21 @@ namespace Barcodes
 							Encode(0);
 					}
 				}
-				internal bool kx { set { m_bFreezeEncode = value; } }
 				internal string m_sDataToEncode { get { return msData; } set { msData = value; } }
-				internal string jy { set { msData = value; } }
 				internal CompactionModes m_eCompactionMode { get { return mcCompaction; } set { mcCompaction = value; } }
-				internal CompactionModes jz { set { mcCompaction = value; } }
 				internal ErrorCorrectionLevels m_eErrorCorrectionLevel { get { return mcECLevel; } set { mcECLevel = value; } }
-				internal ErrorCorrectionLevels ka { set { mcECLevel = value; } }
 				internal int m_nDataColumns { get { return mnColumnCount; } set { mnColumnCount = (short)value; } }
-				internal int kb { set { m_nDataColumns = value; } }
 				internal int m_nDataRows { get { return mnRowCount; } set { mnRowCount = (short)value; } }
-				internal int kc { set { m_nDataRows = value; } }
 				internal bool m_bCompactPDF { get { return mbSmallProfile; } set { mbSmallProfile = value; } }
-				internal bool kd { set { mbSmallProfile = value; } }
 				internal bool m_bQuietZone { get { return miQuietZone != 0; } set { miQuietZone = value ? 1 : 0; } }
-				internal bool ke { set { m_bQuietZone = value; } }
 				internal double m_dY2XRatio { get { return mdY2XRatio; } set { mdY2XRatio = value; } }
-				internal double kf { set { mdY2XRatio = value; } }
 				internal Orientations m_eOrientation { get { return mcOrientation; } set { mcOrientation = value; } }
-				internal Orientations kg { set { mcOrientation = value; } }
 				internal bool m_bTransparent { get { return !mbUseBackColor; } set { mbUseBackColor = !value; } }
 				// The bars are filled with mcBackColor (mcFillBrush) on mcBorderColor (mcStrokeBrush).
 				internal Color m_oBackColor { get { return mcBorderColor; } set { mcBorderColor = value; } }
-				internal Color ki { set { mcBorderColor = value; } }
 				internal Color m_oForeColor { get { return mcBackColor; } set { mcBackColor = value; } }
-				internal Color kj { set { mcBackColor = value; } }
 				internal HorizontalAlignment m_eAlignH { get { return mcHAlign; } set { mcHAlign = value; } }
-				internal HorizontalAlignment kk { set { mcHAlign = value; } }
 				internal VerticalAlignment m_eAlignV { get { return mcVAlign; } set { mcVAlign = value; } }
-				internal VerticalAlignment kl { set { mcVAlign = value; } }
-				internal int kw { set { m_nJPEGQuality = value; } }
 				#endregion
 
 				/// <summary>Fills dot: row i holds 10^i in base 900, least significant digit first.</summary>
@@ -91,12 +76,7 @@ namespace Barcodes
 					}
 				}
 
-				#region Public jobs
-				internal ErrorCodes fb(Stream stream, int width, int height, ImageFormat fmt)
-				{
-					return WriteToBinaryStream(stream, width, height, fmt);
-				}
-
+				#region Output
 				internal ErrorCodes WriteToBinaryStream(Stream stream, int width, int height, ImageFormat fmt)
 				{
 					ErrorCodes result = Render(width, height, 0);

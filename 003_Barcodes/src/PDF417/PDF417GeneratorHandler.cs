@@ -26,7 +26,7 @@ namespace Barcodes.PDF417
 
     public void ProcessRequest(HttpContext context) 
     {
-			_PDF417.kx = true;
+			_PDF417.m_bFreezeEncode = true;
 
       HttpRequest _Request = context.Request;
       HttpResponse _Response = context.Response;
@@ -67,69 +67,69 @@ namespace Barcodes.PDF417
       }
       if (_Request.Params.Get("data")!=null && _Request.Params.Get("data")!="")
       {
-				_PDF417.jy = _Request.Params.Get("data");
+				_PDF417.m_sDataToEncode = _Request.Params.Get("data");
       }
       if (_Request.Params.Get("cmode")!=null && _Request.Params.Get("cmode")!="")
       {
-        _PDF417.jz = (CompactionModes)Convert.ToInt32(_Request.Params.Get("cmode"));
+        _PDF417.m_eCompactionMode = (CompactionModes)Convert.ToInt32(_Request.Params.Get("cmode"));
       }
       if (_Request.Params.Get("ecl")!=null && _Request.Params.Get("ecl")!="")
       {
-        _PDF417.ka = (ErrorCorrectionLevels)Convert.ToInt32(_Request.Params.Get("ecl"));
+        _PDF417.m_eErrorCorrectionLevel = (ErrorCorrectionLevels)Convert.ToInt32(_Request.Params.Get("ecl"));
       }
       if (_Request.Params.Get("col")!=null && _Request.Params.Get("col")!="")
       {
-        _PDF417.kb = Convert.ToInt32(_Request.Params.Get("col"));
+        _PDF417.m_nDataColumns = Convert.ToInt32(_Request.Params.Get("col"));
       }
       if (_Request.Params.Get("row")!=null && _Request.Params.Get("row")!="")
       {
-        _PDF417.kc = Convert.ToInt32(_Request.Params.Get("row"));
+        _PDF417.m_nDataRows = Convert.ToInt32(_Request.Params.Get("row"));
       }
       string scpdf;
       if (_Request.Params.Get("cpdf")!=null && _Request.Params.Get("cpdf")!="")
       {
         scpdf = _Request.Params.Get("cpdf").ToLower();
-        _PDF417.kd = (scpdf.Equals("y") || scpdf.Equals("yes") || scpdf.Equals("1"));
+        _PDF417.m_bCompactPDF = (scpdf.Equals("y") || scpdf.Equals("yes") || scpdf.Equals("1"));
       }
 
       string squiet;
       if (_Request.Params.Get("quiet")!=null && _Request.Params.Get("quiet")!="")
       {
         squiet = _Request.Params.Get("quiet").ToLower();
-        _PDF417.ke = (squiet.Equals("y") || squiet.Equals("yes") || squiet.Equals("1"));
+        _PDF417.m_bQuietZone = (squiet.Equals("y") || squiet.Equals("yes") || squiet.Equals("1"));
       }
       if (_Request.Params.Get("y2x")!=null && _Request.Params.Get("y2x")!="")// defines y/x ratio
       {
-        _PDF417.kf = Convert.ToInt32(_Request.Params.Get("y2x"))/100.0; // percent -> ratio
+        _PDF417.m_dY2XRatio = Convert.ToInt32(_Request.Params.Get("y2x"))/100.0; // percent -> ratio
       }
       if (_Request.Params.Get("angle")!=null && _Request.Params.Get("angle")!="")
       {
-        _PDF417.kg = (Orientations)Convert.ToInt32(_Request.Params.Get("angle")); // must be in {0, 90, 180, 270}
+        _PDF417.m_eOrientation = (Orientations)Convert.ToInt32(_Request.Params.Get("angle")); // must be in {0, 90, 180, 270}
       }
       if (_Request.Params.Get("bcolor")!=null && _Request.Params.Get("bcolor") !="")// 'FFFFFF'
       {
         uint bc = (uint)(0xFF000000|Convert.ToInt32(_Request.Params.Get("bcolor"), 16));
-        _PDF417.ki = System.Drawing.Color.FromArgb((int)bc);
+        _PDF417.m_oBackColor = System.Drawing.Color.FromArgb((int)bc);
       }
       if (_Request.Params.Get("fcolor")!=null && _Request.Params.Get("fcolor")!="")
       {
         uint fc = (uint)(0xFF000000|Convert.ToInt32(_Request.Params.Get("fcolor"), 16));
-        _PDF417.kj = System.Drawing.Color.FromArgb((int)fc);
+        _PDF417.m_oForeColor = System.Drawing.Color.FromArgb((int)fc);
       }
       if (_Request.Params.Get("alignh")!=null && _Request.Params.Get("alignh")!="")
       {
-        _PDF417.kk = (HorizontalAlignment)Convert.ToInt32(_Request.Params.Get("alignh"));
+        _PDF417.m_eAlignH = (HorizontalAlignment)Convert.ToInt32(_Request.Params.Get("alignh"));
       }
       if (_Request.Params.Get("alignv")!=null && _Request.Params.Get("alignv")!="")
       {
-        _PDF417.kl = (VerticalAlignment)Convert.ToInt32(_Request.Params.Get("alignv"));
+        _PDF417.m_eAlignV = (VerticalAlignment)Convert.ToInt32(_Request.Params.Get("alignv"));
       }
 
 
 
       if (_Request.Params.Get("qjpeg") != null && _Request.Params.Get("qjpeg") != "")
       {
-				_PDF417.kw = Convert.ToInt32(_Request.Params.Get("qjpeg"));
+				_PDF417.m_nJPEGQuality = Convert.ToInt32(_Request.Params.Get("qjpeg"));
       }
 
       #region Output
@@ -144,9 +144,9 @@ namespace Barcodes.PDF417
           format = System.Drawing.Imaging.ImageFormat.Jpeg;
         }
       }
-			_PDF417.kx = false;
+			_PDF417.m_bFreezeEncode = false;
       // write PDF417 to BinaryStream
-      ErrorCodes ret = _PDF417.fb(_Response.OutputStream, w, h, format);
+      ErrorCodes ret = _PDF417.WriteToBinaryStream(_Response.OutputStream, w, h, format);
       if (ret != ErrorCodes.EC_OK)
       {
         throw new ApplicationException("Error WriteToBinaryStream");
