@@ -53,9 +53,8 @@ namespace Barcodes
 				internal double m_dY2XRatio { get { return mdY2XRatio; } set { mdY2XRatio = value; } }
 				internal Orientations m_eOrientation { get { return mcOrientation; } set { mcOrientation = value; } }
 				internal bool m_bTransparent { get { return !mbUseBackColor; } set { mbUseBackColor = !value; } }
-				// The bars are filled with mcBackColor (mcFillBrush) on mcBorderColor (mcStrokeBrush).
-				internal Color m_oBackColor { get { return mcBorderColor; } set { mcBorderColor = value; } }
-				internal Color m_oForeColor { get { return mcBackColor; } set { mcBackColor = value; } }
+				internal Color m_oBackColor { get { return mcBackColor; } set { mcBackColor = value; } }
+				internal Color m_oForeColor { get { return mcForeColor; } set { mcForeColor = value; } }
 				internal HorizontalAlignment m_eAlignH { get { return mcHAlign; } set { mcHAlign = value; } }
 				internal VerticalAlignment m_eAlignV { get { return mcVAlign; } set { mcVAlign = value; } }
 				#endregion
@@ -511,14 +510,14 @@ namespace Barcodes
 						: mcHAlign == HorizontalAlignment.hRight ? w - quiet * module - symbolWidth : (w - symbolWidth) / 2;
 					int y = mcVAlign == VerticalAlignment.vTop ? quiet * module
 						: mcVAlign == VerticalAlignment.vBottom ? h - quiet * module - symbolHeight : (h - symbolHeight) / 2;
-					mcFillBrush = new SolidBrush(mcBackColor);
-					mcStrokeBrush = new SolidBrush(mcBorderColor);
+					mcForeBrush = new SolidBrush(mcForeColor);
+					mcBackBrush = new SolidBrush(mcBackColor);
 					GraphicsState state = g.Save();
 					g.TranslateTransform(area.X + (mcOrientation == Orientations.Degrees90 || mcOrientation == Orientations.Degrees180 ? area.Width : 0),
 						area.Y + (mcOrientation == Orientations.Degrees180 || mcOrientation == Orientations.Degrees270 ? area.Height : 0));
 					g.RotateTransform((int)mcOrientation);
 					if (mbUseBackColor)
-						g.FillRectangle(mcStrokeBrush, 0, 0, w, h);
+						g.FillRectangle(mcBackBrush, 0, 0, w, h);
 					for (int row = 0; row < mnRows; row++)
 					{
 						int[] patterns = (int[])mcBitMatrix[row];
@@ -537,7 +536,7 @@ namespace Barcodes
 								byte[] masks = { BIT1, BIT2, BIT3, BIT4 };
 								for (int b = 0; b < bits; b++)
 									if ((nibble & masks[4 - bits + b]) != 0)
-										g.FillRectangle(mcFillBrush, left + b * module, y + row * rowHeight, module, rowHeight);
+										g.FillRectangle(mcForeBrush, left + b * module, y + row * rowHeight, module, rowHeight);
 								left += bits * module;
 							}
 						}

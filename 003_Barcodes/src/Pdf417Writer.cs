@@ -67,8 +67,8 @@ namespace Barcodes
 				private int							miErrCorrLevel;
 				private int							miQuietZone;
 				private bool						mbBorderIsBar;
-				private Color						mcBorderColor;
 				private Color						mcBackColor;
+				private Color						mcForeColor;
 				private bool						mbUseBackColor;
 				private bool						mbPureBarCode;
 				private Barcodes.PDF417.ErrorCorrectionLevels	mcECLevel;
@@ -94,8 +94,8 @@ namespace Barcodes
 				private ErrorCodes					mcLastError;
 				private bool						mbOptimalLayout;
 				private int							miOptimalColumns;
-				private SolidBrush					mcStrokeBrush;
-				private SolidBrush					mcFillBrush;
+				private SolidBrush					mcBackBrush;
+				private SolidBrush					mcForeBrush;
 				private ErrorCodes					mcLast2DError;
 				private ErrorCodes					mcLastBmpError;
 				private short						mnRowCount;
@@ -121,8 +121,8 @@ namespace Barcodes
 					miErrCorrLevel = 3;
 					miQuietZone = 0;
 					mbBorderIsBar = false;
-					mcBorderColor = Color.White;
-					mcBackColor = Color.Black;
+					mcBackColor = Color.White;
+					mcForeColor = Color.Black;
 					mbUseBackColor = true;
 					mbPureBarCode = false;
 					mcECLevel = Barcodes.PDF417.ErrorCorrectionLevels.eclAuto;
@@ -157,8 +157,8 @@ namespace Barcodes
 					mcLocalBitmap = null;
 					// Brushes are built from the colours set above, so these two lines must stay
 					// after the colour assignments.
-					mcFillBrush = new SolidBrush(mcBackColor);
-					mcStrokeBrush = new SolidBrush(mcBorderColor);
+					mcForeBrush = new SolidBrush(mcForeColor);
+					mcBackBrush = new SolidBrush(mcBackColor);
 
 					mcLookupTables = new LookupTables();
 
