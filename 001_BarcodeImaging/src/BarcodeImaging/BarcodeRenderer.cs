@@ -121,8 +121,6 @@ namespace BarcodeImaging
       return result;
     }
 
-
-
     /// <summary>Draws the symbol on a new bitmap of width by height pixels; res 0 keeps the default.</summary>
     private ErrorCodes Render(int width, int height, int res)
     {
@@ -134,6 +132,5 @@ namespace BarcodeImaging
       using (Graphics g = Graphics.FromImage(this.bitmap))
         return this.encoder.Draw(g, new RectangleF(0, 0, width, height));
     }
-
   }
 }

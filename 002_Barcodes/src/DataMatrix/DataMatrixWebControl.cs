@@ -328,13 +328,13 @@ namespace Barcodes.DataMatrix
 			Category("DataMatrix"), Localizable(false)]
 		public int StructuredAppendID
 		{
-			get { return m_Matrix.StucturedAppendID; }
+			get { return m_Matrix.StructuredAppendID; }
 			set
 			{
-				if (m_Matrix.StucturedAppendID != value)
+				if (m_Matrix.StructuredAppendID != value)
 				{
                     PreferredFormats tfmt = m_Matrix.MatrixFormat;
-					m_Matrix.StucturedAppendID = value;
+					m_Matrix.StructuredAppendID = value;
 					OnStructuredAppendIDChanged();
 					if (tfmt != m_Matrix.MatrixFormat)
 						OnMatrixFormatChanged();

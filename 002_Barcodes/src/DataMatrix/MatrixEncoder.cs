@@ -66,7 +66,7 @@ namespace Barcodes.DataMatrix
 		public bool StructuredAppend { get { return m_bStructuredAppend; } set { m_bStructuredAppend = value; Changed(); } }
 		public int StructuredAppendPos { get { return m_nAppendPos; } set { m_nAppendPos = value; Changed(); } }
 		public int StructuredAppendTotal { get { return m_nAppendTotal; } set { m_nAppendTotal = value; Changed(); } }
-		public int StucturedAppendID { get { return m_nAppendID; } set { m_nAppendID = value; Changed(); } }
+		public int StructuredAppendID { get { return m_nAppendID; } set { m_nAppendID = value; Changed(); } }
 		public Orientations Orientation { get; set; }
 		public bool Transparent { get; set; }
 		public bool QuietZone { get; set; }
@@ -572,8 +572,6 @@ namespace Barcodes.DataMatrix
 			return ErrorCodes.Ok;
 		}
 
-
-
 		private ErrorCodes Render(int width, int height, int res)
 		{
 			if (width <= 0 || height <= 0)
@@ -584,7 +582,6 @@ namespace Barcodes.DataMatrix
 			using (Graphics g = Graphics.FromImage(m_Bitmap))
 				return Draw(g, new Rectangle(0, 0, width, height));
 		}
-
 
 		/// <summary>
 		/// Draws the symbol in area: the largest whole module that fits with the quiet zone,

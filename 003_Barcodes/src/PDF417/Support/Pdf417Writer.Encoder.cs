@@ -468,8 +468,6 @@ namespace Barcodes
 				#endregion
 
 				#region Drawing
-
-
 				private ErrorCodes Render(int width, int height, int res)
 				{
 					if (width <= 0 || height <= 0)
@@ -480,7 +478,6 @@ namespace Barcodes
 					using (Graphics g = Graphics.FromImage(mcLocalBitmap))
 						return Draw(g, new Rectangle(0, 0, width, height), miBQRO);
 				}
-
 
 				/// <summary>
 				/// Draws the symbol in area: modules as large as fit, rows Y2X times the module
