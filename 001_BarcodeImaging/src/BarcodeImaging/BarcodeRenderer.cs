@@ -21,7 +21,7 @@ namespace BarcodeImaging
       // The encoder is built from a fresh set of default attributes, so a new renderer starts from
       // the defaults listed in BarcodeAttributes.
       BarcodeAttributes barcodeAttrib = new BarcodeAttributes();
-      this.encoder = this.fh(barcodeAttrib);
+      this.encoder = this.CreateEncoder(barcodeAttrib);
     }
 
     /// <summary>The attributes the encoder draws with.</summary>
@@ -37,18 +37,12 @@ namespace BarcodeImaging
       set
       {
         this.Options.BarcodeType = value;
-        this.encoder = this.fh(this.Options);
+        this.encoder = this.CreateEncoder(this.Options);
       }
     }
 
-    internal BarcodeTypes Barcode
-    {
-      get { return this.BarType; }
-      set { this.BarType = value; }
-    }
-
     /// <summary>The encoder for the attributes' barcode type.</summary>
-    private BarcodeEncoderBase fh(BarcodeAttributes barcodeAttrib)
+    private BarcodeEncoderBase CreateEncoder(BarcodeAttributes barcodeAttrib)
     {
       switch (barcodeAttrib.BarcodeType)
       {
@@ -65,11 +59,6 @@ namespace BarcodeImaging
         case BarcodeTypes.PostNet: case BarcodeTypes.PlaNet: return new TextBarcode(barcodeAttrib);
         default: return new PatternBarcode(barcodeAttrib);
       }
-    }
-
-    internal ErrorCodes GenerateImage(Stream stream, int width, int height, ImageFormat fmt)
-    {
-      return this.WriteToBinaryStream(stream, width, height, fmt);
     }
 
     internal ErrorCodes WriteToBinaryStream(Stream stream, int width, int height, ImageFormat fmt)

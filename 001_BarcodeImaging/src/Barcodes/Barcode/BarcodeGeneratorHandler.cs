@@ -7,7 +7,7 @@ namespace Barcodes.Barcode
 {
     public class BarcodeGeneratorHandler : IHttpHandler
     {
-        private BarcodeImaging.BarcodeRenderer ex;
+        private BarcodeImaging.BarcodeRenderer renderer;
 
 
         // Constructs a new instance of this class. Because this class implements IHttpHandler 
@@ -17,7 +17,7 @@ namespace Barcodes.Barcode
         public BarcodeGeneratorHandler()
         {
             // Create an instance of BarcodeRenderer.
-            this.ex = new BarcodeImaging.BarcodeRenderer();
+            this.renderer = new BarcodeImaging.BarcodeRenderer();
         }
 
 
@@ -94,67 +94,67 @@ namespace Barcodes.Barcode
                 throw new System.ApplicationException("Cannot generate barcode image.");
 
             if (context.Request.Params.Get("value") != null && context.Request.Params.Get("value") != string.Empty)
-                this.ex.Options.Data = context.Request.Params.Get("value");
+                this.renderer.Options.Data = context.Request.Params.Get("value");
 
             if (context.Request.Params.Get("type") != null && context.Request.Params.Get("type") != string.Empty)
-                this.ex.Barcode = (BarcodeTypes)Convert.ToInt32(context.Request.Params.Get("type"));
+                this.renderer.BarType = (BarcodeTypes)Convert.ToInt32(context.Request.Params.Get("type"));
 
             if (context.Request.Params.Get("orientation") != null && context.Request.Params.Get("orientation") != string.Empty)
-                this.ex.Options.Orientation = (Orientations)Convert.ToInt32(context.Request.Params.Get("orientation"));
+                this.renderer.Options.Orientation = (Orientations)Convert.ToInt32(context.Request.Params.Get("orientation"));
 
             if (context.Request.Params.Get("barAlignment") != null && context.Request.Params.Get("barAlignment") != string.Empty)
-                this.ex.Options.Alignment = (BarAlignment)Convert.ToInt32(context.Request.Params.Get("barAlignment"));
+                this.renderer.Options.Alignment = (BarAlignment)Convert.ToInt32(context.Request.Params.Get("barAlignment"));
 
-            this.ex.Options.AddChecksum = BooleanParse(context.Request.Params.Get("calcCheck"), false);
-            this.ex.Options.ShowCheckSum = BooleanParse(context.Request.Params.Get("showCheckSum"), true);
+            this.renderer.Options.AddChecksum = BooleanParse(context.Request.Params.Get("calcCheck"), false);
+            this.renderer.Options.ShowCheckSum = BooleanParse(context.Request.Params.Get("showCheckSum"), true);
 
             if (context.Request.Params.Get("code128CharSet") != null && context.Request.Params.Get("code128CharSet") != string.Empty)
-                this.ex.Options.Code128Charset = (Code128CharSets)Convert.ToInt32(context.Request.Params.Get("code128CharSet"));
+                this.renderer.Options.Code128Charset = (Code128CharSets)Convert.ToInt32(context.Request.Params.Get("code128CharSet"));
 
             if (context.Request.Params.Get("barForeColor") != null && context.Request.Params.Get("barForeColor") != string.Empty)
             {
                 uint ColorValue = (uint)(0xff000000 | Convert.ToInt32(context.Request.Params.Get("barForeColor"), 16));
-                this.ex.Options.ForeColor = Color.FromArgb((int)ColorValue);
+                this.renderer.Options.ForeColor = Color.FromArgb((int)ColorValue);
             }
 
             if (context.Request.Params.Get("barBackColor") != null && context.Request.Params.Get("barBackColor") != string.Empty)
             {
                 uint ColorValue = (uint)(0xff000000 | Convert.ToInt32(context.Request.Params.Get("barBackColor"), 16));
-                this.ex.Options.BackColor = Color.FromArgb((int)ColorValue);
+                this.renderer.Options.BackColor = Color.FromArgb((int)ColorValue);
             }
 
             if (context.Request.Params.Get("textForeColor") != null && context.Request.Params.Get("textForeColor") != string.Empty)
             {
                 uint ColorValue = (uint)(0xff000000 | Convert.ToInt32(context.Request.Params.Get("textForeColor"), 16));
-                this.ex.Options.TextColor = Color.FromArgb((int)ColorValue);
+                this.renderer.Options.TextColor = Color.FromArgb((int)ColorValue);
             }
 
             if (context.Request.Params.Get("textPosition") != null && context.Request.Params.Get("textPosition") != string.Empty)
-                this.ex.Options.TextPosition = (TextAlignment)Convert.ToInt32(context.Request.Params.Get("textPosition"));
+                this.renderer.Options.TextPosition = (TextAlignment)Convert.ToInt32(context.Request.Params.Get("textPosition"));
 
-            this.ex.Options.ShowBarcodeBorder = BooleanParse(context.Request.Params.Get("showBarcodeBorder"), true);
-            this.ex.Options.ShowText = BooleanParse(context.Request.Params.Get("showText"), true);
-            this.ex.Options.HideZeroValues = BooleanParse(context.Request.Params.Get("hideZeroValues"), true);
-            this.ex.Options.ExtendGuardBars = BooleanParse(context.Request.Params.Get(BarcodeImaging.StringTable.DecodeStringAt264()), true);
-            this.ex.Options.ShowTextBorder = BooleanParse(context.Request.Params.Get("showTextBorder"), false);
-            this.ex.Options.MirrorText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
-            this.ex.Options.ShowBarcodeMargin = BooleanParse(context.Request.Params.Get("barcodeMargin"), true);
-            this.ex.Options.HideUPCANGuardBars = BooleanParse(context.Request.Params.Get("hideUPCANGuardBars"), true);
-            this.ex.Options.ShowStartStop = BooleanParse(context.Request.Params.Get("showStartStop"), true);
-            this.ex.Options.TxtFullIndents = BooleanParse(context.Request.Params.Get("txtFullIndents"), false);
-            this.ex.Options.NonPrintingToTxt = BooleanParse(context.Request.Params.Get("nonPrintingToTxt"), false);
+            this.renderer.Options.ShowBarcodeBorder = BooleanParse(context.Request.Params.Get("showBarcodeBorder"), true);
+            this.renderer.Options.ShowText = BooleanParse(context.Request.Params.Get("showText"), true);
+            this.renderer.Options.HideZeroValues = BooleanParse(context.Request.Params.Get("hideZeroValues"), true);
+            this.renderer.Options.ExtendGuardBars = BooleanParse(context.Request.Params.Get(BarcodeImaging.StringTable.DecodeStringAt264()), true);
+            this.renderer.Options.ShowTextBorder = BooleanParse(context.Request.Params.Get("showTextBorder"), false);
+            this.renderer.Options.MirrorText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
+            this.renderer.Options.ShowBarcodeMargin = BooleanParse(context.Request.Params.Get("barcodeMargin"), true);
+            this.renderer.Options.HideUPCANGuardBars = BooleanParse(context.Request.Params.Get("hideUPCANGuardBars"), true);
+            this.renderer.Options.ShowStartStop = BooleanParse(context.Request.Params.Get("showStartStop"), true);
+            this.renderer.Options.TxtFullIndents = BooleanParse(context.Request.Params.Get("txtFullIndents"), false);
+            this.renderer.Options.NonPrintingToTxt = BooleanParse(context.Request.Params.Get("nonPrintingToTxt"), false);
 
             if (context.Request.Params.Get("barWidth") != null && context.Request.Params.Get("barWidth") != string.Empty)
-                this.ex.Options.BarWidth = Convert.ToInt32(context.Request.Params.Get("barWidth"));
+                this.renderer.Options.BarWidth = Convert.ToInt32(context.Request.Params.Get("barWidth"));
 
             if (context.Request.Params.Get("hMargin") != null && context.Request.Params.Get("hMargin") != string.Empty)
-                this.ex.Options.MarginLeft = Convert.ToInt32(context.Request.Params.Get("hMargin"));
+                this.renderer.Options.MarginLeft = Convert.ToInt32(context.Request.Params.Get("hMargin"));
 
             if (context.Request.Params.Get("jpegQuality") != null && context.Request.Params.Get("jpegQuality") != string.Empty)
-                this.ex.Options.JPEGQuality = Convert.ToInt32(context.Request.Params.Get("jpegQuality"));
+                this.renderer.Options.JPEGQuality = Convert.ToInt32(context.Request.Params.Get("jpegQuality"));
 
             if (context.Request.Params.Get("shrink") != null && context.Request.Params.Get("shrink") != string.Empty)
-                this.ex.Options.Shrink = Convert.ToInt32(context.Request.Params.Get("shrink")) / 100.0;
+                this.renderer.Options.Shrink = Convert.ToInt32(context.Request.Params.Get("shrink")) / 100.0;
             #endregion
 
 
@@ -183,7 +183,7 @@ namespace Barcodes.Barcode
 
             // Construct barcode Font
             Font barcodeFont = new Font(fontFamily, fntSize, style, this.TextGraphicsUnitParse("Pixel"), 1, false);
-            this.ex.Options.TextFont = barcodeFont;
+            this.renderer.Options.TextFont = barcodeFont;
 
             #endregion
 
@@ -205,7 +205,7 @@ namespace Barcodes.Barcode
 
 
             // Generate barcode image and stream it to output buffer
-            ErrorCodes encodeResult = this.ex.GenerateImage(context.Response.OutputStream, pictureWidth, pictureHeight, imgFormat);
+            ErrorCodes encodeResult = this.renderer.WriteToBinaryStream(context.Response.OutputStream, pictureWidth, pictureHeight, imgFormat);
 
             // throws application exception if some errors occur
             if (encodeResult != ErrorCodes.EC_OK)
