@@ -43,44 +43,11 @@ namespace BarcodeImaging
     internal bool Transparent;
     internal BarcodeEncoderBase Encoder;
 
-    // The names the handler and the control use for the fields above.
-    internal string strBarText { get { return Data; } set { Data = value; } }
-    internal BarcodeTypes nBarType { get { return BarcodeType; } }
-    internal Orientations nRotate { get { return Orientation; } set { Orientation = value; } }
-    internal BarAlignment Alignment { get { return BarAlignment; } set { BarAlignment = value; } }
-    internal BarAlignment nBarAlign { get { return BarAlignment; } set { BarAlignment = value; } }
-    internal bool bCalcCheck { get { return AddChecksum; } set { AddChecksum = value; } }
-    internal bool bShowCheck { get { return ShowCheckSum; } set { ShowCheckSum = value; } }
-    internal Code128CharSets Code128Charset { get { return CharSet; } set { CharSet = value; } }
-    internal Code128CharSets nCode128CharSet { get { return CharSet; } set { CharSet = value; } }
-    internal Color ForeColor { get { return BarColor; } set { BarColor = value; } }
-    internal Color colFore { get { return BarColor; } set { BarColor = value; } }
-    internal Color colBack { get { return BackColor; } set { BackColor = value; } }
-    internal Color colText { get { return TextColor; } set { TextColor = value; } }
-    internal TextAlignment TextPosition { get { return TextAlignment; } set { TextAlignment = value; } }
-    internal TextAlignment nTextAlign { get { return TextAlignment; } set { TextAlignment = value; } }
-    internal Font TextFont { get { return Font; } set { Font = value; } }
-    internal Font fntText { get { return Font; } set { Font = value; } }
-    internal bool ShowText { get { return ShowCaption; } set { ShowCaption = value; } }
-    internal bool bShowText { get { return ShowCaption; } set { ShowCaption = value; } }
-    internal bool MirrorText { get { return ShowTopText; } set { ShowTopText = value; } }
-    internal bool bTextBottomTop { get { return ShowTopText; } set { ShowTopText = value; } }
-    internal bool bShowStSt { get { return ShowStartStop; } set { ShowStartStop = value; } }
-    internal bool bShowGuard { get { return ExtendGuardBars; } set { ExtendGuardBars = value; } }
-    internal bool bShowQuietZone { get { return ShowBarcodeMargin; } set { ShowBarcodeMargin = value; } }
-    internal int MarginLeft { get { return Margin; } set { Margin = value; } }
     internal bool ShowBarcodeBorder
     {
       get { return ShowLeftBorder && ShowRightBorder; }
       set { ShowLeftBorder = value; ShowRightBorder = value; }
     }
-    internal int nBarWidthReturn { get { return BarWidth; } set { BarWidth = value; } }
-    internal double Shrink { get { return BarWidthRatio; } set { BarWidthRatio = value; } }
-    internal double dWR { get { return BarWidthRatio; } set { BarWidthRatio = value; } }
-    internal bool bTxtFullIndents { get { return TxtFullIndents; } set { TxtFullIndents = value; } }
-    internal bool bNonPrintingToTxt { get { return NonPrintingToTxt; } set { NonPrintingToTxt = value; } }
-    internal int nJPEGImageQuality { get { return JPEGQuality; } set { JPEGQuality = value; } }
-    internal bool bTransparent { get { return Transparent; } set { Transparent = value; } }
 
     /// <summary>True when the data can be encoded with the current type.</summary>
     internal bool IsBarTextOk { get { return Encoder.Encode() == ErrorCodes.EC_OK; } }

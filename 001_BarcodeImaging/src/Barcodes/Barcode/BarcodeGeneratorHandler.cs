@@ -103,18 +103,18 @@ namespace Barcodes.Barcode
                 this.renderer.Options.Orientation = (Orientations)Convert.ToInt32(context.Request.Params.Get("orientation"));
 
             if (context.Request.Params.Get("barAlignment") != null && context.Request.Params.Get("barAlignment") != string.Empty)
-                this.renderer.Options.Alignment = (BarAlignment)Convert.ToInt32(context.Request.Params.Get("barAlignment"));
+                this.renderer.Options.BarAlignment = (BarAlignment)Convert.ToInt32(context.Request.Params.Get("barAlignment"));
 
             this.renderer.Options.AddChecksum = BooleanParse(context.Request.Params.Get("calcCheck"), false);
             this.renderer.Options.ShowCheckSum = BooleanParse(context.Request.Params.Get("showCheckSum"), true);
 
             if (context.Request.Params.Get("code128CharSet") != null && context.Request.Params.Get("code128CharSet") != string.Empty)
-                this.renderer.Options.Code128Charset = (Code128CharSets)Convert.ToInt32(context.Request.Params.Get("code128CharSet"));
+                this.renderer.Options.CharSet = (Code128CharSets)Convert.ToInt32(context.Request.Params.Get("code128CharSet"));
 
             if (context.Request.Params.Get("barForeColor") != null && context.Request.Params.Get("barForeColor") != string.Empty)
             {
                 uint ColorValue = (uint)(0xff000000 | Convert.ToInt32(context.Request.Params.Get("barForeColor"), 16));
-                this.renderer.Options.ForeColor = Color.FromArgb((int)ColorValue);
+                this.renderer.Options.BarColor = Color.FromArgb((int)ColorValue);
             }
 
             if (context.Request.Params.Get("barBackColor") != null && context.Request.Params.Get("barBackColor") != string.Empty)
@@ -130,14 +130,14 @@ namespace Barcodes.Barcode
             }
 
             if (context.Request.Params.Get("textPosition") != null && context.Request.Params.Get("textPosition") != string.Empty)
-                this.renderer.Options.TextPosition = (TextAlignment)Convert.ToInt32(context.Request.Params.Get("textPosition"));
+                this.renderer.Options.TextAlignment = (TextAlignment)Convert.ToInt32(context.Request.Params.Get("textPosition"));
 
             this.renderer.Options.ShowBarcodeBorder = BooleanParse(context.Request.Params.Get("showBarcodeBorder"), true);
-            this.renderer.Options.ShowText = BooleanParse(context.Request.Params.Get("showText"), true);
+            this.renderer.Options.ShowCaption = BooleanParse(context.Request.Params.Get("showText"), true);
             this.renderer.Options.HideZeroValues = BooleanParse(context.Request.Params.Get("hideZeroValues"), true);
             this.renderer.Options.ExtendGuardBars = BooleanParse(context.Request.Params.Get(BarcodeImaging.StringTable.DecodeStringAt264()), true);
             this.renderer.Options.ShowTextBorder = BooleanParse(context.Request.Params.Get("showTextBorder"), false);
-            this.renderer.Options.MirrorText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
+            this.renderer.Options.ShowTopText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
             this.renderer.Options.ShowBarcodeMargin = BooleanParse(context.Request.Params.Get("barcodeMargin"), true);
             this.renderer.Options.HideUPCANGuardBars = BooleanParse(context.Request.Params.Get("hideUPCANGuardBars"), true);
             this.renderer.Options.ShowStartStop = BooleanParse(context.Request.Params.Get("showStartStop"), true);
@@ -148,13 +148,13 @@ namespace Barcodes.Barcode
                 this.renderer.Options.BarWidth = Convert.ToInt32(context.Request.Params.Get("barWidth"));
 
             if (context.Request.Params.Get("hMargin") != null && context.Request.Params.Get("hMargin") != string.Empty)
-                this.renderer.Options.MarginLeft = Convert.ToInt32(context.Request.Params.Get("hMargin"));
+                this.renderer.Options.Margin = Convert.ToInt32(context.Request.Params.Get("hMargin"));
 
             if (context.Request.Params.Get("jpegQuality") != null && context.Request.Params.Get("jpegQuality") != string.Empty)
                 this.renderer.Options.JPEGQuality = Convert.ToInt32(context.Request.Params.Get("jpegQuality"));
 
             if (context.Request.Params.Get("shrink") != null && context.Request.Params.Get("shrink") != string.Empty)
-                this.renderer.Options.Shrink = Convert.ToInt32(context.Request.Params.Get("shrink")) / 100.0;
+                this.renderer.Options.BarWidthRatio = Convert.ToInt32(context.Request.Params.Get("shrink")) / 100.0;
             #endregion
 
 
@@ -183,7 +183,7 @@ namespace Barcodes.Barcode
 
             // Construct barcode Font
             Font barcodeFont = new Font(fontFamily, fntSize, style, this.TextGraphicsUnitParse("Pixel"), 1, false);
-            this.renderer.Options.TextFont = barcodeFont;
+            this.renderer.Options.Font = barcodeFont;
 
             #endregion
 

@@ -272,17 +272,17 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.strBarText;
+				return _BarcodeService.Options.Data;
 			}
 			set
 			{
 				// Every setter below follows the same pattern: nothing happens when the value is
 				// unchanged, so assigning the same value again raises no change event.
-				if (_BarcodeService.Options.strBarText != value)
+				if (_BarcodeService.Options.Data != value)
 				{
 					// The change event fires after the new value is stored, so handlers that read
 					// the property see the new value.
-					_BarcodeService.Options.strBarText = value;
+					_BarcodeService.Options.Data = value;
 					OnBarTextChanged();
 				}
 			}
@@ -295,11 +295,11 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nBarType;
+				return _BarcodeService.BarType;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nBarType != value)
+				if (_BarcodeService.BarType != value)
 				{
 					// Unlike the other options, the type is set through the renderer's BarType
 					// property rather than written straight into Options, so the renderer can
@@ -316,13 +316,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nRotate;
+				return _BarcodeService.Options.Orientation;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nRotate != value)
+				if (_BarcodeService.Options.Orientation != value)
 				{
-					_BarcodeService.Options.nRotate = value;
+					_BarcodeService.Options.Orientation = value;
 					OnOrientationChanged();
 				}
 			}
@@ -334,13 +334,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nBarAlign;
+				return _BarcodeService.Options.BarAlignment;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nBarAlign != value)
+				if (_BarcodeService.Options.BarAlignment != value)
 				{
-					_BarcodeService.Options.nBarAlign = value;
+					_BarcodeService.Options.BarAlignment = value;
 					OnBarAlignChanged();
 				}
 			}
@@ -352,13 +352,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bCalcCheck;
+				return _BarcodeService.Options.AddChecksum;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bCalcCheck != value)
+				if (_BarcodeService.Options.AddChecksum != value)
 				{
-					_BarcodeService.Options.bCalcCheck = value;
+					_BarcodeService.Options.AddChecksum = value;
 					OnCalcCheckChanged();
 				}
 			}
@@ -370,13 +370,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nCode128CharSet;
+				return _BarcodeService.Options.CharSet;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nCode128CharSet != value)
+				if (_BarcodeService.Options.CharSet != value)
 				{
-					_BarcodeService.Options.nCode128CharSet = value;
+					_BarcodeService.Options.CharSet = value;
 					OnCode128CharSetChanged();
 				}
 			}
@@ -388,15 +388,15 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.colBack;
+				return _BarcodeService.Options.BackColor;
 			}
 			set
 			{
 				// BackColor and ForeColor raise no change event; they keep the renderer's colour
 				// and the base control's colour in step, so both must be set together.
-				if (_BarcodeService.Options.colBack != value)
+				if (_BarcodeService.Options.BackColor != value)
 				{
-					_BarcodeService.Options.colBack = value;
+					_BarcodeService.Options.BackColor = value;
 					base.BackColor = value;
 				}
 			}
@@ -408,13 +408,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.colFore;
+				return _BarcodeService.Options.BarColor;
 			}
 			set
 			{
-				if (_BarcodeService.Options.colFore != value)
+				if (_BarcodeService.Options.BarColor != value)
 				{
-					_BarcodeService.Options.colFore = value;
+					_BarcodeService.Options.BarColor = value;
 					base.ForeColor = value;
 				}
 			}
@@ -426,13 +426,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.colText;
+				return _BarcodeService.Options.TextColor;
 			}
 			set
 			{
-				if (_BarcodeService.Options.colText != value)
+				if (_BarcodeService.Options.TextColor != value)
 				{
-					_BarcodeService.Options.colText = value;
+					_BarcodeService.Options.TextColor = value;
 					OnTextColorChanged();
 				}
 			}
@@ -445,15 +445,15 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.fntText;
+				return _BarcodeService.Options.Font;
 			}
 			set
 			{
 				// Fonts are compared by reference, so assigning an equal but separate Font object
 				// still counts as a change and raises FontChanged.
-				if (_BarcodeService.Options.fntText != value)
+				if (_BarcodeService.Options.Font != value)
 				{
-					_BarcodeService.Options.fntText = value;
+					_BarcodeService.Options.Font = value;
 					OnFontChanged();
 				}
 			}
@@ -465,13 +465,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bTransparent;
+				return _BarcodeService.Options.Transparent;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bTransparent != value)
+				if (_BarcodeService.Options.Transparent != value)
 				{
-					_BarcodeService.Options.bTransparent = value;
+					_BarcodeService.Options.Transparent = value;
 					OnTransparentChanged();
 				}
 			}
@@ -483,13 +483,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nTextAlign;
+				return _BarcodeService.Options.TextAlignment;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nTextAlign != value)
+				if (_BarcodeService.Options.TextAlignment != value)
 				{
-					_BarcodeService.Options.nTextAlign = value;
+					_BarcodeService.Options.TextAlignment = value;
 					OnTextAlignChanged();
 				}
 			}
@@ -501,13 +501,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bShowCheck;
+				return _BarcodeService.Options.ShowCheckSum;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bShowCheck != value)
+				if (_BarcodeService.Options.ShowCheckSum != value)
 				{
-					_BarcodeService.Options.bShowCheck = value;
+					_BarcodeService.Options.ShowCheckSum = value;
 					OnShowCheckChanged();
 				}
 			}
@@ -519,13 +519,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bShowGuard;
+				return _BarcodeService.Options.ExtendGuardBars;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bShowGuard != value)
+				if (_BarcodeService.Options.ExtendGuardBars != value)
 				{
-					_BarcodeService.Options.bShowGuard = value;
+					_BarcodeService.Options.ExtendGuardBars = value;
 					OnShowGuardChanged();
 				}
 			}
@@ -537,13 +537,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bShowStSt;
+				return _BarcodeService.Options.ShowStartStop;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bShowStSt != value)
+				if (_BarcodeService.Options.ShowStartStop != value)
 				{
-					_BarcodeService.Options.bShowStSt = value;
+					_BarcodeService.Options.ShowStartStop = value;
 					OnShowStStChanged();
 				}
 			}
@@ -555,13 +555,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bShowText;
+				return _BarcodeService.Options.ShowCaption;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bShowText != value)
+				if (_BarcodeService.Options.ShowCaption != value)
 				{
-					_BarcodeService.Options.bShowText = value;
+					_BarcodeService.Options.ShowCaption = value;
 					OnShowTextChanged();
 				}
 			}
@@ -573,13 +573,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bTextBottomTop;
+				return _BarcodeService.Options.ShowTopText;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bTextBottomTop != value)
+				if (_BarcodeService.Options.ShowTopText != value)
 				{
-					_BarcodeService.Options.bTextBottomTop = value;
+					_BarcodeService.Options.ShowTopText = value;
 					OnTextBottomTopChanged();
 				}
 			}
@@ -591,13 +591,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bTxtFullIndents;
+				return _BarcodeService.Options.TxtFullIndents;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bTxtFullIndents != value)
+				if (_BarcodeService.Options.TxtFullIndents != value)
 				{
-					_BarcodeService.Options.bTxtFullIndents = value;
+					_BarcodeService.Options.TxtFullIndents = value;
 					OnTxtFullIndentsChanged();
 				}
 			}
@@ -609,13 +609,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bShowQuietZone;
+				return _BarcodeService.Options.ShowBarcodeMargin;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bShowQuietZone != value)
+				if (_BarcodeService.Options.ShowBarcodeMargin != value)
 				{
-					_BarcodeService.Options.bShowQuietZone = value;
+					_BarcodeService.Options.ShowBarcodeMargin = value;
 					OnShowQuietZoneChanged();
 				}
 			}
@@ -627,13 +627,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.bNonPrintingToTxt;
+				return _BarcodeService.Options.NonPrintingToTxt;
 			}
 			set
 			{
-				if (_BarcodeService.Options.bNonPrintingToTxt != value)
+				if (_BarcodeService.Options.NonPrintingToTxt != value)
 				{
-					_BarcodeService.Options.bNonPrintingToTxt = value;
+					_BarcodeService.Options.NonPrintingToTxt = value;
 					OnNonPrintingToTxtChanged();
 				}
 			}
@@ -645,13 +645,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nJPEGImageQuality;
+				return _BarcodeService.Options.JPEGQuality;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nJPEGImageQuality != value)
+				if (_BarcodeService.Options.JPEGQuality != value)
 				{
-					_BarcodeService.Options.nJPEGImageQuality = value;
+					_BarcodeService.Options.JPEGQuality = value;
 					OnJPEGQualityChanged();
 				}
 			}
@@ -684,13 +684,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.nBarWidthReturn;
+				return _BarcodeService.Options.BarWidth;
 			}
 			set
 			{
-				if (_BarcodeService.Options.nBarWidthReturn != value)
+				if (_BarcodeService.Options.BarWidth != value)
 				{
-					_BarcodeService.Options.nBarWidthReturn = value;
+					_BarcodeService.Options.BarWidth = value;
 					OnBarWidthReductionChanged();
 				}
 			}
@@ -702,13 +702,13 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				return _BarcodeService.Options.dWR;
+				return _BarcodeService.Options.BarWidthRatio;
 			}
 			set
 			{
-				if (_BarcodeService.Options.dWR != value)
+				if (_BarcodeService.Options.BarWidthRatio != value)
 				{
-					_BarcodeService.Options.dWR = value;
+					_BarcodeService.Options.BarWidthRatio = value;
 					OnWide2NarrowRatioChanged();
 				}
 			}
@@ -907,35 +907,35 @@ namespace Barcodes.Barcode
 			// exactly; adding, removing or reordering an option here without changing the format
 			// string shifts every later value into the wrong field of the image address.
 			requestString += string.Format(strFormat,
-				HttpUtility.UrlEncode(_BarcodeService.Options.strBarText),
-				(int)_BarcodeService.Options.nBarType, 
-				(int)_BarcodeService.Options.nRotate ,
-				(int)_BarcodeService.Options.nBarAlign,
-				((_BarcodeService.Options.bCalcCheck) ? 1 : 0),
-				(int)_BarcodeService.Options.nCode128CharSet,
+				HttpUtility.UrlEncode(_BarcodeService.Options.Data),
+				(int)_BarcodeService.BarType, 
+				(int)_BarcodeService.Options.Orientation ,
+				(int)_BarcodeService.Options.BarAlignment,
+				((_BarcodeService.Options.AddChecksum) ? 1 : 0),
+				(int)_BarcodeService.Options.CharSet,
 				
-				Hex(_BarcodeService.Options.colBack.R), 
-				Hex(_BarcodeService.Options.colBack.G),  
-				Hex(_BarcodeService.Options.colBack.B),
-				Hex(_BarcodeService.Options.colFore.R), 
-				Hex(_BarcodeService.Options.colFore.G), 
-				Hex(_BarcodeService.Options.colFore.B),
-				Hex(_BarcodeService.Options.colText.R), 
-				Hex(_BarcodeService.Options.colText.G), 
-				Hex(_BarcodeService.Options.colText.B),
+				Hex(_BarcodeService.Options.BackColor.R), 
+				Hex(_BarcodeService.Options.BackColor.G),  
+				Hex(_BarcodeService.Options.BackColor.B),
+				Hex(_BarcodeService.Options.BarColor.R), 
+				Hex(_BarcodeService.Options.BarColor.G), 
+				Hex(_BarcodeService.Options.BarColor.B),
+				Hex(_BarcodeService.Options.TextColor.R), 
+				Hex(_BarcodeService.Options.TextColor.G), 
+				Hex(_BarcodeService.Options.TextColor.B),
 				
-				(int)_BarcodeService.Options.nTextAlign,
-				((_BarcodeService.Options.bShowCheck) ? 1 : 0),
-				((_BarcodeService.Options.bShowGuard) ? 1 : 0),
-				((_BarcodeService.Options.bShowStSt) ? 1 : 0),
-				((_BarcodeService.Options.bShowText) ? 1 : 0),
-				((_BarcodeService.Options.bTextBottomTop) ? 1 : 0),
-				((_BarcodeService.Options.bTxtFullIndents) ? 1 : 0),
-				((_BarcodeService.Options.bShowQuietZone) ? 1 : 0),
-				((_BarcodeService.Options.bNonPrintingToTxt) ? 1 : 0),
-				_BarcodeService.Options.nJPEGImageQuality,
-				_BarcodeService.Options.nBarWidthReturn,
-				System.Convert.ToString((int)System.Math.Round(_BarcodeService.Options.dWR*100)),
+				(int)_BarcodeService.Options.TextAlignment,
+				((_BarcodeService.Options.ShowCheckSum) ? 1 : 0),
+				((_BarcodeService.Options.ExtendGuardBars) ? 1 : 0),
+				((_BarcodeService.Options.ShowStartStop) ? 1 : 0),
+				((_BarcodeService.Options.ShowCaption) ? 1 : 0),
+				((_BarcodeService.Options.ShowTopText) ? 1 : 0),
+				((_BarcodeService.Options.TxtFullIndents) ? 1 : 0),
+				((_BarcodeService.Options.ShowBarcodeMargin) ? 1 : 0),
+				((_BarcodeService.Options.NonPrintingToTxt) ? 1 : 0),
+				_BarcodeService.Options.JPEGQuality,
+				_BarcodeService.Options.BarWidth,
+				System.Convert.ToString((int)System.Math.Round(_BarcodeService.Options.BarWidthRatio*100)),
 				fontString,
 				this._ImgFormat ,
 				this.Width.Value,
