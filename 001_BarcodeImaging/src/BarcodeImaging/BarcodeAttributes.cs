@@ -60,8 +60,8 @@ namespace BarcodeImaging
       // Defaults used until a caller overrides them. Colours are black bars and text on white; top
       // and bottom text, both borders, start/stop and caption are all shown.
       this.BarcodeType = BarcodeTypes.Interl25;
-      this.Data = StringTable.DecodeStringAt600();
-      this.AlternateText = StringTable.DecodeStringAt600();
+      this.Data = "1234567";
+      this.AlternateText = "1234567";
       this.AddChecksum = false;
       this.TextColor = Color.Black;
       this.BarColor = Color.Black;
@@ -79,7 +79,7 @@ namespace BarcodeImaging
       this.AutoSize = false;
       // The font is sized in points (12 pt) rather than pixels, so its pixel height depends on the
       // resolution of the surface it is drawn on.
-      this.Font = new Font(StringTable.DecodeStringAt564(), 12f, GraphicsUnit.Point);
+      this.Font = new Font("Arial", 12f, GraphicsUnit.Point);
       this.CharSet = Code128CharSets.C128Auto;
       // Width ratio between the wide and narrow elements. At 2.5, a narrow element one module wide
       // has a matching wide element 2.5 modules wide.

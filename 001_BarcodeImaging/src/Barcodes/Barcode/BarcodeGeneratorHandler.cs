@@ -135,7 +135,7 @@ namespace Barcodes.Barcode
             this.renderer.Options.ShowBarcodeBorder = BooleanParse(context.Request.Params.Get("showBarcodeBorder"), true);
             this.renderer.Options.ShowCaption = BooleanParse(context.Request.Params.Get("showText"), true);
             this.renderer.Options.HideZeroValues = BooleanParse(context.Request.Params.Get("hideZeroValues"), true);
-            this.renderer.Options.ExtendGuardBars = BooleanParse(context.Request.Params.Get(BarcodeImaging.StringTable.DecodeStringAt264()), true);
+            this.renderer.Options.ExtendGuardBars = BooleanParse(context.Request.Params.Get("extendGuardBars"), true);
             this.renderer.Options.ShowTextBorder = BooleanParse(context.Request.Params.Get("showTextBorder"), false);
             this.renderer.Options.ShowTopText = BooleanParse(context.Request.Params.Get("mirrorText"), true);
             this.renderer.Options.ShowBarcodeMargin = BooleanParse(context.Request.Params.Get("barcodeMargin"), true);

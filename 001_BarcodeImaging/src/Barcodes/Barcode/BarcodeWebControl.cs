@@ -31,7 +31,7 @@ namespace Barcodes.Barcode
 			// All barcode options are held by this renderer instance; the control's properties
 			// only forward to it.
 			_BarcodeService = new BarcodeRenderer();
-			_ImgFormat = StringTable.GetResource();
+			_ImgFormat = "gif";
 		}
 
         [Category("Barcode")]
@@ -714,8 +714,8 @@ namespace Barcodes.Barcode
 			}
 		}
 		/// <summary>
-		/// The image format is sent as text in the image address; its default comes from the string
-		/// table when the control is created.
+		/// The image format is sent as text in the image address; its default, gif, is set when the
+		/// control is created.
 		/// </summary>
 		[Category("Barcode")]
 		[Description("")]
@@ -742,7 +742,7 @@ namespace Barcodes.Barcode
 		{
 			get
 			{
-				object text = this.ViewState[StringTable.AlternateTextKey()];
+				object text = this.ViewState["AlternateText"];
 				if (text != null)
 				{
 					return (string)text;
@@ -753,7 +753,7 @@ namespace Barcodes.Barcode
 			}
 			set
 			{
-				this.ViewState[StringTable.AlternateTextKey()] = value;
+				this.ViewState["AlternateText"] = value;
 			}
 		}
 
@@ -853,16 +853,16 @@ namespace Barcodes.Barcode
 		/// </summary>
 		private string Hex(byte val)
 		{
-			string s = string.Format(StringTable.HexFormat(), val);
+			string s = string.Format("{0:X}", val);
 			if(s.Length==1) 
-				s = StringTable.Zero()+s;
+				s = "0"+s;
 			return s;
 		}
 
 		#region ABOUT
 		public string About()
 		{
-			return StringTable.About();
+			return System.Reflection.Assembly.GetExecutingAssembly().FullName;
 		}
 		#endregion
 
@@ -877,32 +877,36 @@ namespace Barcodes.Barcode
 			base.AddAttributesToRender(writer);
 			
 			#region HTML feeding
-			string requestString = StringTable.Request();
+			string requestString = "BarcodeGeneratorHandler.ashx?";
 			
 			// The font settings go into the image address as a single query fragment; the name is
 			// URL-encoded so spaces or symbols in a font name cannot break the address, and the
 			// size is truncated to an integer, so 10.5 points is sent as 10.
 			StringBuilder fontString = new StringBuilder(100);
-			fontString.Append(StringTable.Font());
+			fontString.Append("&fntFamily=");
 			fontString.Append(HttpUtility.UrlEncode(TextFont.Name));
-			fontString.Append(StringTable.Size());
+			fontString.Append("&fntSize=");
 			fontString.Append((int)TextFont.Size);
-			fontString.Append(StringTable.Unit());
+			fontString.Append("&fntUnit=");
 			fontString.Append(TextFont.Unit.ToString().ToLower());
 			
-			fontString.Append(StringTable.Bold());		
-			fontString.Append(TextFont.Bold ? StringTable.One() : StringTable.Zero());
+			fontString.Append("&fntBold=");		
+			fontString.Append(TextFont.Bold ? "1" : "0");
 
-            fontString.Append(StringTable.Italic());
-			fontString.Append(TextFont.Italic ? StringTable.One() : StringTable.Zero()) ;
+            fontString.Append("&fntItalic=");
+			fontString.Append(TextFont.Italic ? "1" : "0") ;
 			
-			fontString.Append(StringTable.Strikeout());			
-			fontString.Append(TextFont.Strikeout ? StringTable.One() : StringTable.Zero());
+			fontString.Append("&fntStrike=");			
+			fontString.Append(TextFont.Strikeout ? "1" : "0");
 
-			fontString.Append(StringTable.Underline());			
-			fontString.Append(TextFont.Underline ? StringTable.One() : StringTable.Zero());
+			fontString.Append("&fntUnderline=");			
+			fontString.Append(TextFont.Underline ? "1" : "0");
 
-			string strFormat = StringTable.Format();
+			string strFormat = "value={0}&type={1}&orientation={2}&barAlignment={3}&calcCheck={4}&code128CharSet={5}"
+				+ "&barBackColor={6}{7}{8}&barForeColor={9}{10}{11}&textForeColor={12}{13}{14}&textPosition={15}"
+				+ "&showCheckSum={16}&extendGuardBars={17}&showStartStop={18}&showText={19}&mirrorText={20}"
+				+ "&txtFullIndents={21}&barcodeMargin={22}&nonPrintingToTxt={23}&jpegQuality={24}&barWidth={25}"
+				+ "&shrink={26}{27}&output={28}&pictureWidth={29}&pictureHeight={30}";
 			// The order of these arguments must match the placeholders in the format string
 			// exactly; adding, removing or reordering an option here without changing the format
 			// string shifts every later value into the wrong field of the image address.
