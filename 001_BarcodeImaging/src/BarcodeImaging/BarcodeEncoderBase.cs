@@ -8,24 +8,6 @@ namespace BarcodeImaging
 
   internal abstract class BarcodeEncoderBase
   {
-    internal const byte Value2 = 2;
-    internal const byte Value0 = 0;
-    internal const byte Value3 = 3;
-    internal const byte Value1 = 1;
-    internal const byte Value5 = 5;
-    internal const byte Value4 = 4;
-    internal const byte Value7 = 7;
-    internal const byte Value6 = 6;
-    internal const byte Value8 = 8;
-    internal const byte Value9 = 9;
-    internal const byte Value10 = 10;
-    internal const byte Value11 = 11;
-    internal const byte Value12 = 12;
-    internal const byte Value13 = 13;
-    private static readonly byte Factor2 = 2;
-    private static readonly byte Factor3 = 3;
-    private static readonly byte Factor4 = 4;
-    private static readonly byte Factor10 = 10;
     internal CapacityList ModuleBuffer;
     internal BarcodeAttributes Attributes;
     protected int moduleWidth;
@@ -89,7 +71,7 @@ namespace BarcodeImaging
     {
       foreach (byte flag in flags)
       {
-        this.Add(flag == Value1 ? this.Attributes.BarWidthRatio : Value1, bar);
+        this.Add(flag == 1 ? this.Attributes.BarWidthRatio : 1, bar);
         bar = !bar;
       }
     }
@@ -100,7 +82,7 @@ namespace BarcodeImaging
       if (bars == null)
         return false;
       this.AddFlags(bars, true);
-      this.Add(Value1, false);
+      this.Add(1, false);
       return true;
     }
 
@@ -141,8 +123,8 @@ namespace BarcodeImaging
     {
       int sum = 0;
       for (int i = 0; i < digits.Length; i++)
-        sum += (digits[digits.Length - 1 - i] - '0') * (i % 2 == 0 ? Factor3 : Value1);
-      return (char)('0' + (Factor10 - sum % Factor10) % Factor10);
+        sum += (digits[digits.Length - 1 - i] - '0') * (i % 2 == 0 ? 3 : 1);
+      return (char)('0' + (10 - sum % 10) % 10);
     }
 
     private static int Pixels(double width, int module)
@@ -161,13 +143,13 @@ namespace BarcodeImaging
 
     internal double Modules()
     {
-      return (this.Attributes.ShowBarcodeMargin ? Factor2 * this.QuietZone : 0) + this.SymbolModules();
+      return (this.Attributes.ShowBarcodeMargin ? 2 * this.QuietZone : 0) + this.SymbolModules();
     }
 
     /// <summary>The width in pixels at the given module size, quiet zones and margin included.</summary>
     internal int PixelWidth(int module)
     {
-      int width = this.Attributes.Margin + (this.Attributes.ShowBarcodeMargin ? Factor2 * this.QuietZone * module : 0);
+      int width = this.Attributes.Margin + (this.Attributes.ShowBarcodeMargin ? 2 * this.QuietZone * module : 0);
       foreach (double element in this.ModuleBuffer)
         width += Pixels(element, module);
       return width;
@@ -192,7 +174,7 @@ namespace BarcodeImaging
       this.moduleWidth = 0;
       for (int module = 1; this.PixelWidth(module) <= this.Width; module++)
         this.moduleWidth = module;
-      if (this.moduleWidth == 0 || this.Height - top - bottom < Value1)
+      if (this.moduleWidth == 0 || this.Height - top - bottom < 1)
         return ErrorCodes.EC_INVALIDSIZE;
       this.scale = this.moduleWidth;
       this.barBrush = new SolidBrush(a.BarColor);
@@ -206,12 +188,12 @@ namespace BarcodeImaging
       if (!a.Transparent)
         g.FillRectangle(this.backBrush, 0, 0, this.Width, this.Height);
       int quiet = a.ShowBarcodeMargin ? this.QuietZone * this.moduleWidth : 0;
-      int symbol = this.PixelWidth(this.moduleWidth) - a.Margin - Factor2 * quiet;
+      int symbol = this.PixelWidth(this.moduleWidth) - a.Margin - 2 * quiet;
       int x = a.Margin + quiet;
       if (a.BarAlignment == BarAlignment.BarRight)
         x = this.Width - quiet - symbol;
       else if (a.BarAlignment == BarAlignment.BarCenter)
-        x = a.Margin + (this.Width - a.Margin - symbol) / Factor2;
+        x = a.Margin + (this.Width - a.Margin - symbol) / 2;
       this.drawArea = new Rectangle(x, top, symbol, this.Height - top - bottom);
       this.DrawBars(g);
       if (a.ShowLeftBorder)
@@ -242,7 +224,7 @@ namespace BarcodeImaging
       int reduction = (int)(this.moduleWidth * this.Attributes.BarWidth / 100.0 + 0.5);
       if (reduction >= width)
         reduction = width - 1;
-      g.FillRectangle(this.barBrush, x + reduction / Factor2, y, width - reduction, height);
+      g.FillRectangle(this.barBrush, x + reduction / 2, y, width - reduction, height);
     }
 
     protected virtual void DrawBars(Graphics g)
@@ -265,8 +247,8 @@ namespace BarcodeImaging
       if (a.TextAlignment == TextAlignment.TxtFull && this.Text.Length > 0)
       {
         format.Alignment = StringAlignment.Center;
-        float indent = a.TxtFullIndents ? g.MeasureString(this.Text, a.Font).Width / this.Text.Length / Factor2 : 0;
-        float slot = (band.Width - Factor2 * indent) / this.Text.Length;
+        float indent = a.TxtFullIndents ? g.MeasureString(this.Text, a.Font).Width / this.Text.Length / 2 : 0;
+        float slot = (band.Width - 2 * indent) / this.Text.Length;
         for (int i = 0; i < this.Text.Length; i++)
           g.DrawString(this.Text[i].ToString(), a.Font, this.textBrush,
             new RectangleF(band.X + indent + i * slot, band.Y, slot, band.Height), format);

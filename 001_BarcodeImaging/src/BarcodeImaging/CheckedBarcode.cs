@@ -30,7 +30,7 @@ namespace BarcodeImaging
             BarcodeTypes type = this.Attributes.BarcodeType;
             if (type != BarcodeTypes.UCCEAN128)
             {
-                int length = type == BarcodeTypes.EAN14 ? Value12 + Value2 : Value9 + Value9;
+                int length = type == BarcodeTypes.EAN14 ? 14 : 18;
                 if (!IsDigits(data) || data.Length < length - 1)
                     return this.Invalid();
                 char check = Mod10(data.Substring(0, length - 1));
@@ -48,10 +48,10 @@ namespace BarcodeImaging
                 int next = close < 0 ? -1 : data.IndexOf('(', close);
                 if (next < 0)
                     next = data.Length;
-                if (data[i] != '(' || close < i + Value3 || close > i + Value5 || !IsDigits(data.Substring(i + 1, close - i - 1)) || next == close + 1)
+                if (data[i] != '(' || close < i + 3 || close > i + 5 || !IsDigits(data.Substring(i + 1, close - i - 1)) || next == close + 1)
                     return this.Invalid();
                 symbols.Append(data, i + 1, close - i - 1).Append(data, close + 1, next - close - 1);
-                if (next < data.Length && Array.IndexOf(FixedLength, data.Substring(i + 1, Value2)) < 0)
+                if (next < data.Length && Array.IndexOf(FixedLength, data.Substring(i + 1, 2)) < 0)
                     symbols.Append(Fnc1);
                 i = next;
             }

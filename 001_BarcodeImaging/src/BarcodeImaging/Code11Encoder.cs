@@ -28,9 +28,9 @@ namespace BarcodeImaging
         return this.Invalid();
       if (this.Attributes.AddChecksum)
       {
-        checks += Check(data, Value10);
-        if (data.Length >= Value10)
-          checks += Check(data + checks, Value9);
+        checks += Check(data, 10);
+        if (data.Length >= 10)
+          checks += Check(data + checks, 9);
       }
       this.AddCharacter(Bars('S'));
       foreach (char c in data + checks)
@@ -50,7 +50,7 @@ namespace BarcodeImaging
       int sum = 0;
       for (int i = 0; i < data.Length; i++)
         sum += Array.FindIndex(Patterns, p => p.Character == data[data.Length - 1 - i]) * (i % maxWeight + 1);
-      return Patterns[sum % Value11].Character;
+      return Patterns[sum % 11].Character;
     }
 
     private static byte[] Bars(char c)

@@ -51,7 +51,7 @@ namespace BarcodeImaging
       foreach (int value in values)
         this.AddWidths(Patterns[value].Bars, 0, 6, true);
       this.AddWidths(Patterns[48].Bars, 0, 6, true);
-      this.Add(Value1, true);
+      this.Add(1, true);
       this.Text = this.Visible(this.Attributes.Data);
       if (this.Attributes.ShowCheckSum)
         this.Text += Patterns[this.CheckSumC].Character.ToString() + Patterns[this.CheckSumK].Character;

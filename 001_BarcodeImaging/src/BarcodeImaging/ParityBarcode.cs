@@ -22,7 +22,7 @@ namespace BarcodeImaging
         public ParityBarcode(BarcodeAttributes barcodeAttrib)
             : base(barcodeAttrib)
         {
-            this.QuietZone = Value11;
+            this.QuietZone = 11;
         }
 
         internal override ErrorCodes Encode()
@@ -32,13 +32,13 @@ namespace BarcodeImaging
             this.groups.Clear();
             BarcodeTypes type = this.Attributes.BarcodeType;
             string data = this.Attributes.Data ?? "";
-            int addOnLength = type == BarcodeTypes.EANAdd2 ? Value2 : type == BarcodeTypes.EANAdd5 ? Value5 : 0;
-            if (data.Length < addOnLength + Value12)
+            int addOnLength = type == BarcodeTypes.EANAdd2 ? 2 : type == BarcodeTypes.EANAdd5 ? 5 : 0;
+            if (data.Length < addOnLength + 12)
                 addOnLength = 0;
             string addOn = data.Substring(data.Length - addOnLength);
             data = data.Substring(0, data.Length - addOnLength);
-            int length = type == BarcodeTypes.EAN8 || type == BarcodeTypes.UPCE ? Value8 : type == BarcodeTypes.UPCA ? Value12 : Value13;
-            if (type == BarcodeTypes.UPCE && data.Length == Value6)
+            int length = type == BarcodeTypes.EAN8 || type == BarcodeTypes.UPCE ? 8 : type == BarcodeTypes.UPCA ? 12 : 13;
+            if (type == BarcodeTypes.UPCE && data.Length == 6)
                 data = "0" + data;
             if (!IsDigits(data) || (addOnLength > 0 && !IsDigits(addOn)) || data.Length < length - 1
                 || (type == BarcodeTypes.UPCE && data[0] > '1'))
@@ -53,16 +53,16 @@ namespace BarcodeImaging
             switch (type)
             {
                 case BarcodeTypes.EAN8:
-                    this.AddDigits(data, 0, Value4, null);
+                    this.AddDigits(data, 0, 4, null);
                     this.AddGuard(new byte[] { 1, 1, 1, 1, 1 }, false);
-                    this.AddDigits(data, Value4, Value4, "");
+                    this.AddDigits(data, 4, 4, "");
                     this.Group(data.Substring(0, 4), 3, 31);
                     this.Group(data.Substring(4), 36, 64);
                     break;
                 case BarcodeTypes.UPCE:
-                    for (int i = 1; i <= Value6; i++)
+                    for (int i = 1; i <= 6; i++)
                     {
-                        bool odd = BarcodeTables.ModulePattern[(data[7] - '0') * Value6 + i - 1] == (data[0] == '0' ? Value1 : Value0);
+                        bool odd = BarcodeTables.ModulePattern[(data[7] - '0') * 6 + i - 1] == (data[0] == '0' ? 1 : 0);
                         this.AddDigits(data, i, 1, odd ? null : "G");
                     }
                     this.AddGuard(new byte[] { 1, 1, 1, 1, 1, 1 }, false);
@@ -72,10 +72,10 @@ namespace BarcodeImaging
                     break;
                 default:
                     string left = type == BarcodeTypes.UPCA ? "0" + data : data;
-                    for (int i = 1; i <= Value6; i++)
-                        this.AddDigits(left, i, 1, BarcodeTables.SpaceFlags[(left[0] - '0') * Value6 + i - 1] == Value1 ? null : "G");
+                    for (int i = 1; i <= 6; i++)
+                        this.AddDigits(left, i, 1, BarcodeTables.SpaceFlags[(left[0] - '0') * 6 + i - 1] == 1 ? null : "G");
                     this.AddGuard(new byte[] { 1, 1, 1, 1, 1 }, false);
-                    this.AddDigits(left, Value7, Value6, "");
+                    this.AddDigits(left, 7, 6, "");
                     this.Group(data.Substring(0, 1), -7, 0);
                     if (type == BarcodeTypes.UPCA)
                     {
@@ -119,10 +119,10 @@ namespace BarcodeImaging
         {
             for (int i = start; i < start + count; i++)
             {
-                int offset = (data[i] - '0') * Value4;
-                for (int j = 0; j < Value4; j++)
+                int offset = (data[i] - '0') * 4;
+                for (int j = 0; j < 4; j++)
                 {
-                    this.Add(BarcodeTables.BarWidths[offset + (code == "G" ? Value3 - j : j)], code == "" ? j % 2 == 0 : j % 2 == 1);
+                    this.Add(BarcodeTables.BarWidths[offset + (code == "G" ? 3 - j : j)], code == "" ? j % 2 == 0 : j % 2 == 1);
                     this.guards.Add(false);
                 }
             }
@@ -146,18 +146,18 @@ namespace BarcodeImaging
         /// </summary>
         private void AddSupplement(string addOn)
         {
-            int start = (int)this.SymbolModules() + Value9;
+            int start = (int)this.SymbolModules() + 9;
             this.AddGuard(new byte[] { 9 }, false);
             this.AddGuard(new byte[] { 1, 1, 2 }, true);
             int check = 0;
             for (int i = 0; i < addOn.Length; i++)
-                check += (addOn[i] - '0') * (i % 2 == 0 ? Value3 : Value9);
+                check += (addOn[i] - '0') * (i % 2 == 0 ? 3 : 9);
             for (int i = 0; i < addOn.Length; i++)
             {
                 if (i > 0)
                     this.AddGuard(new byte[] { 1, 1 }, false);
-                bool odd = addOn.Length == Value2 ? (int.Parse(addOn) % Value4 & (i == 0 ? Value2 : Value1)) == 0
-                    : BarcodeTables.ModulePattern[check % Value10 * Value6 + i + 1] == Value1;
+                bool odd = addOn.Length == 2 ? (int.Parse(addOn) % 4 & (i == 0 ? 2 : 1)) == 0
+                    : BarcodeTables.ModulePattern[check % 10 * 6 + i + 1] == 1;
                 this.AddDigits(addOn, i, 1, odd ? null : "G");
             }
             this.Group(addOn, start, (int)this.SymbolModules());
@@ -195,7 +195,7 @@ namespace BarcodeImaging
                     continue;
                 Point modules = this.groups[i].Value;
                 if (lead && position == TextAlignment.TxtEAN2)
-                    modules = new Point(this.groups[1].Value.X, this.groups[1].Value.X + Value7);
+                    modules = new Point(this.groups[1].Value.X, this.groups[1].Value.X + 7);
                 else if (lead && position == TextAlignment.TxtEAN3)
                     modules = new Point(0, (int)this.SymbolModules());
                 RectangleF area = new RectangleF(this.drawArea.X + modules.X * this.moduleWidth, band.Y,

@@ -92,7 +92,7 @@ namespace BarcodeImaging
       codes.Add(106);
       foreach (int code in codes)
         this.AddWidths(PatternWidths, code * 6, 6, true);
-      this.Add(Value2, true);
+      this.Add(2, true);
       this.Text = text;
       return ErrorCodes.EC_OK;
     }

@@ -39,11 +39,11 @@ namespace BarcodeImaging
             int sum = 0;
             foreach (char c in data)
                 sum += c - '0';
-            char check = (char)('0' + (Value10 - sum % Value10) % Value10);
+            char check = (char)('0' + (10 - sum % 10) % 10);
             this.AddBar(true);
             foreach (char c in data + check)
                 foreach (byte flag in Digits[c - '0'])
-                    this.AddBar((flag == Value1) != planet);
+                    this.AddBar((flag == 1) != planet);
             this.AddBar(true);
             this.ModuleBuffer.RemoveAt(this.ModuleBuffer.Count - 1);
             this.Text = data + (this.Attributes.ShowCheckSum ? check.ToString() : "");
@@ -52,8 +52,8 @@ namespace BarcodeImaging
 
         private void AddBar(bool isTall)
         {
-            this.Add(Value1, true);
-            this.Add(Value1, false);
+            this.Add(1, true);
+            this.Add(1, false);
             this.tall.Add(isTall);
         }
 
