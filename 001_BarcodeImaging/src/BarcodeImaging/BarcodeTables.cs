@@ -11,29 +11,29 @@ namespace BarcodeImaging
         /// modules. For example, the first group 3,2,1,1 gives 7, and the last group 1,3,1,2 gives
         /// 7. Keep each group summing to 7, or the digits will draw at different widths.
         /// </summary>
-        internal static readonly byte[] BarWidths = new byte[]{ (byte)3, (byte)2, (byte)1, (byte)1, (byte)2, (byte)2, (byte)2, (byte)1, (byte)2, (byte)1,
-            (byte)2, (byte)2, (byte)1, (byte)4, (byte)1, (byte)1, (byte)1, (byte)1, (byte)3, (byte)2, (byte)1, (byte)2, (byte)3, (byte)1,
-            (byte)1, (byte)1, (byte)1, (byte)4, (byte)1, (byte)3, (byte)1, (byte)2, (byte)1, (byte)2, (byte)1, (byte)3, (byte)3, (byte)1,
-            (byte)1, (byte)2};
+        internal static readonly byte[] BarWidths = new byte[]{ 3, 2, 1, 1, 2, 2, 2, 1, 2, 1,
+            2, 2, 1, 4, 1, 1, 1, 1, 3, 2, 1, 2, 3, 1,
+            1, 1, 1, 4, 1, 3, 1, 2, 1, 2, 1, 3, 3, 1,
+            1, 2};
 
         /// <summary>
         /// There are 60 entries, each 0 or 1, read in groups of the same size as SpaceFlags. The
         /// two arrays must stay the same length.
         /// </summary>
-        internal static readonly byte[] ModulePattern = new byte[]{ (byte)0, (byte)0, (byte)0, (byte)1, (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)0,
-            (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)1, (byte)0, (byte)1, (byte)0, (byte)0, (byte)1, (byte)1, (byte)1, (byte)0,
-            (byte)0, (byte)1, (byte)0, (byte)0, (byte)1, (byte)1, (byte)0, (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)0, (byte)1,
-            (byte)1, (byte)1, (byte)0, (byte)0, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1,
-            (byte)1, (byte)0, (byte)0, (byte)1, (byte)1, (byte)0, (byte)1, (byte)0};
+        internal static readonly byte[] ModulePattern = new byte[]{ 0, 0, 0, 1, 1, 1, 0, 0, 1, 0,
+            1, 1, 0, 0, 1, 1, 0, 1, 0, 0, 1, 1, 1, 0,
+            0, 1, 0, 0, 1, 1, 0, 1, 1, 0, 0, 1, 0, 1,
+            1, 1, 0, 0, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1,
+            1, 0, 0, 1, 1, 0, 1, 0};
 
         /// <summary>
         /// There are 60 entries of 0 or 1, paired by index with ModulePattern. Any value other than
         /// 0 or 1 is outside what the table holds.
         /// </summary>
-        internal static readonly byte[] SpaceFlags = new byte[]{ (byte)1, (byte)1, (byte)1, (byte)1, (byte)1, (byte)1, (byte)1, (byte)1, (byte)0, (byte)1,
-            (byte)0, (byte)0, (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)0, (byte)1, (byte)1, (byte)0, (byte)0, (byte)0, (byte)1,
-            (byte)1, (byte)0, (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)0, (byte)0, (byte)1, (byte)1, (byte)0, (byte)1, (byte)0,
-            (byte)0, (byte)0, (byte)1, (byte)1, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0, (byte)1, (byte)0,
-            (byte)0, (byte)1, (byte)1, (byte)0, (byte)0, (byte)1, (byte)0, (byte)1};
+        internal static readonly byte[] SpaceFlags = new byte[]{ 1, 1, 1, 1, 1, 1, 1, 1, 0, 1,
+            0, 0, 1, 1, 0, 0, 1, 0, 1, 1, 0, 0, 0, 1,
+            1, 0, 1, 1, 0, 0, 1, 0, 0, 1, 1, 0, 1, 0,
+            0, 0, 1, 1, 1, 0, 1, 0, 1, 0, 1, 0, 1, 0,
+            0, 1, 1, 0, 0, 1, 0, 1};
     }
 } // end namespace
