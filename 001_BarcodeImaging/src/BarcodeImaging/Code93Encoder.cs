@@ -17,8 +17,8 @@ namespace BarcodeImaging
     /// Hold the two Code 93 check characters, C and K. Both start at zero and belong to the encoder
     /// instance, so they are not shared between encoders.
     /// </summary>
-    internal byte CheckSumC = (byte) 0;
-    internal byte CheckSumK = (byte) 0;
+    internal byte CheckSumC = 0;
+    internal byte CheckSumK = 0;
 
     public Code93Encoder(BarcodeAttributes barcodeAttrib) : base(barcodeAttrib)
     {
