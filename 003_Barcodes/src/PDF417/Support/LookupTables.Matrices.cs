@@ -9,8 +9,9 @@ namespace Barcodes
 				/// <summary>
 				/// Fills the tables with the coefficients of the Reed-Solomon generator polynomial
 				/// g(x) = (x - 3)(x - 3^2)...(x - 3^k) over GF(929), lowest power first, for each
-				/// error-correction level (k = 2^(level+1)): levels 0 to 5 in the rows of Exp_Table,
-				/// level 6 in Log_Table, level 7 in Alog_Table and level 8 in AXP_Table.
+				/// error-correction level (k = 2^(level+1)): levels 0 to 5 in the rows of
+				/// LowLevelCoefficients, level 6 in Level6Coefficients, level 7 in Level7Coefficients
+				/// and level 8 in Level8Coefficients.
 				/// </summary>
 				private void SetupMatricies()
 				{
@@ -30,7 +31,7 @@ namespace Barcodes
 						for (int j = 0; j < k; j++)
 						{
 							if (level <= 5)
-								Exp_Table[level, j] = g[j];
+								LowLevelCoefficients[level, j] = g[j];
 							else
 								Table(level)[j] = g[j];
 						}
@@ -39,13 +40,13 @@ namespace Barcodes
 
 				private uint[] Table(int level)
 				{
-					return level == 6 ? Log_Table : level == 7 ? Alog_Table : AXP_Table;
+					return level == 6 ? Level6Coefficients : level == 7 ? Level7Coefficients : Level8Coefficients;
 				}
 
 				/// <summary>Coefficient j (of x^j) of the generator polynomial for the level.</summary>
 				internal uint Coefficient(int level, int j)
 				{
-					return level <= 5 ? Exp_Table[level, j] : Table(level)[j];
+					return level <= 5 ? LowLevelCoefficients[level, j] : Table(level)[j];
 				}
 			}
 		}

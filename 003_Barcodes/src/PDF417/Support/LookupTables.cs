@@ -11,10 +11,10 @@ namespace Barcodes
 				/// Tables for the error correction arithmetic, sized here and filled once per
 				/// instance.
 				/// </summary>
-				private uint[,]   Exp_Table  = new uint[100,100];
-				private uint[]    Log_Table  = new uint[128];
-				private uint[]    Alog_Table = new uint[256];
-				private uint[]    AXP_Table  = new uint[512];
+				private uint[,]   LowLevelCoefficients = new uint[100,100];
+				private uint[]    Level6Coefficients   = new uint[128];
+				private uint[]    Level7Coefficients   = new uint[256];
+				private uint[]    Level8Coefficients   = new uint[512];
 
 				/// <summary>Internal use.</summary>
 				public LookupTables()

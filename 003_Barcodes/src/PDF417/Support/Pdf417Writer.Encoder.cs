@@ -59,17 +59,17 @@ namespace Barcodes
 				internal VerticalAlignment m_eAlignV { get { return mcVAlign; } set { mcVAlign = value; } }
 				#endregion
 
-				/// <summary>Fills dot: row i holds 10^i in base 900, least significant digit first.</summary>
-				private void SetUpPatternVector()
+				/// <summary>Fills powersOfTen: row i holds 10^i in base 900, least significant digit first.</summary>
+				private void SetUpPowersOfTen()
 				{
-					dot[0, 0] = 1;
+					powersOfTen[0, 0] = 1;
 					for (int i = 1; i < 50; i++)
 					{
 						int carry = 0;
 						for (int j = 0; j < 16; j++)
 						{
-							int v = dot[i - 1, j] * 10 + carry;
-							dot[i, j] = v % 900;
+							int v = powersOfTen[i - 1, j] * 10 + carry;
+							powersOfTen[i, j] = v % 900;
 							carry = v / 900;
 						}
 					}
@@ -286,7 +286,7 @@ namespace Barcodes
 						data.Add((ushort)(v[i] * 30 + v[i + 1]));
 				}
 
-				/// <summary>Groups of up to 44 digits, each with a leading 1, in base 900 (dot).</summary>
+				/// <summary>Groups of up to 44 digits, each with a leading 1, in base 900 (powersOfTen).</summary>
 				private void NumericCompaction(string s, List<ushort> data)
 				{
 					for (int p = 0; p < s.Length; p += 44)
@@ -295,9 +295,9 @@ namespace Barcodes
 						int[] sum = new int[16];
 						for (int j = 0; j < 16; j++)
 						{
-							sum[j] = dot[group.Length, j];
+							sum[j] = powersOfTen[group.Length, j];
 							for (int i = 0; i < group.Length; i++)
-								sum[j] += (group[i] - '0') * dot[group.Length - 1 - i, j];
+								sum[j] += (group[i] - '0') * powersOfTen[group.Length - 1 - i, j];
 						}
 						for (int j = 0; j < 15; j++)
 						{

@@ -106,10 +106,10 @@ namespace Barcodes
 				private bool						mbBarCodeIsValid;
 				private Bitmap						mcLocalBitmap;
 				/// <summary>
-				/// Pattern table filled by SetUpPatternVector; each of the 50 rows holds 16
-				/// entries.
+				/// Powers of ten in base 900, filled by SetUpPowersOfTen; each of the 50 rows holds 16
+				/// digits.
 				/// </summary>
-				private int[,]						dot = new int[50, 16];
+				private int[,]						powersOfTen = new int[50, 16];
 
 				/// <summary>Internal use.</summary>
 				public Pdf417Writer()
@@ -163,7 +163,7 @@ namespace Barcodes
 					mcLookupTables = new LookupTables();
 
 					// Runs last, after the lookup tables exist.
-					SetUpPatternVector();
+					SetUpPowersOfTen();
 			   }
 			}
 		}
