@@ -512,11 +512,11 @@ namespace Barcodes.DataMatrix
 		{ get { return ((this.Site == null) ? false : this.Site.DesignMode); } }
 		private string DecToHex(byte b)
 		{
-			string out_
+			string hex
 				= string.Format(StringResources.ReadHexByteFormat(), b);
-			if (out_.Length == 1)
-				out_ = StringResources.ReadHexPadding() + out_;
-			return out_;
+			if (hex.Length == 1)
+				hex = StringResources.ReadHexPadding() + hex;
+			return hex;
 		}
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
